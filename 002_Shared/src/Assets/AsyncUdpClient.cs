@@ -1,0 +1,82 @@
+using UnityEngine;
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using JsonFx.Json;
+
+
+namespace AsyncClient
+{
+    public class UdpState
+    {
+        public const int BufferSize = 1024;
+
+        public byte[] buffer = new byte[BufferSize];
+        public UdpClient udpClient;
+        public IPEndPoint ipEndPoint;
+        public int counter;
+
+        public UdpState()
+        {
+        }
+
+    }
+
+    public class AsyncUdpClient : MonoBehaviour
+    {
+
+        private static Socket clientSocket;
+        private static EndPoint epServer;
+        private static byte[] receiveData;
+
+        public void Start()
+        {
+
+            //创建udp套接字  
+            clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+
+            //server endpoint，IP + 端口  
+            IPEndPoint ipEndPoint = new IPEndPoint(IPAddress.Parse("192.168.0.205"), 8002);
+            //转型  
+            epServer = (EndPoint)ipEndPoint;
+
+        }
+
+        void Update()
+        {
+            String strSend = "Console.ReadLine";
+
+            if (strSend == "exit")
+                return;
+
+            //负载  
+            byte[] data = Encoding.ASCII.GetBytes(strSend);
+
+            //发送数据到server  
+            clientSocket.BeginSendTo(data, 0, data.Length, SocketFlags.None, epServer, new AsyncCallback(SendData), null);
+
+            receiveData = new byte[1024];
+
+            //接收服务器反馈信息  
+            clientSocket.BeginReceiveFrom(receiveData, 0, receiveData.Length, SocketFlags.None, ref epServer, new AsyncCallback(ReceiveData), null);
+        }
+        //发送过程  
+        private static void SendData(IAsyncResult iar)
+        {
+            clientSocket.EndSend(iar);
+
+        }
+
+        private static void ReceiveData(IAsyncResult iar)
+        {
+
+            //server反馈回来数据了，开始解析输出  
+
+            int BytesRead = clientSocket.EndReceive(iar);
+
+            Debug.Log("Server: " + Encoding.UTF8.GetString(receiveData, 0, BytesRead));
+
+        }
+    }
+}

@@ -1,0 +1,70 @@
+namespace DotServer
+{
+    internal class CmdType
+    {
+        public const short CMD_SHOP_APPLE = 6203;
+        public const short CMD_SYSTEM_DIAMONDPRICE = 902;
+        public const short CMD_SYSTEM_CHEAT = 999;
+        public const short CMD_ROOM_OPEN = 10;
+        public const short CMD_LINK = 20;
+        public const short CMD_SYSTEM_SKILL = 901;
+        public const short CMD_ROOM_ADD = 21;
+        public const short CMD_ROOM_REMOVE = 22;
+        public const short CMD_ROOM_UPDATE = 23;
+        public const short CMD_USER_FAST = 1101;
+        public const short CMD_USER_BIND = 1102;
+        public const short CMD_USER_LOGIN = 1103;
+        public const short CMD_USER_LEAP = 1000;
+        public const short CMD_ROLE_FACE = 1201;
+        public const short CMD_ROLE_INFO = 1202;
+        public const short CMD_ROLE_RACE = 1203;
+        public const short CMD_ROLE_NICK = 1204;
+        public const short CMD_ROLE_LOC = 1205;
+        public const short CMD_ROLE_EDIT = 1206;
+        public const short CMD_SOCIAL_CARE_ADD = 2101;
+        public const short CMD_SOCIAL_CARE_ADDBYNAME = 2104;
+        public const short CMD_SOCIAL_CARE_DEL = 2102;
+        public const short CMD_SOCIAL_LIST = 2103;
+        public const short CMD_SOCIAL_PRAISE_ADD = 2105;
+        public const short CMD_SOCIAL_CANTEAM = 2106;
+        public const short CMD_SOCIAL_BAD_ADD = 2107;
+        public const short CMD_TOP_LIST = 3101;
+        public const short CMD_ROOM_JOIN = 5101;
+        public const short CMD_ROOM_LOOK = 5102;
+        public const short CMD_ROOM_MOVE = 5103;
+        public const short CMD_ROOM_EAT = 5104;
+        public const short CMD_ROOM_GENE = 5105;
+        public const short CMD_ROOM_STOPWAIT = 5106;
+        public const short CMD_ROOM_RESULT = 5107;
+        public const short CMD_ROOM_USEDIAMOND = 5108;
+        public const short CMD_ROOM_RESULTREADY = 5109;
+        public const short CMD_TEAM_CREATE = 5111;
+        public const short CMD_TEAM_INVITE = 5112;
+        public const short CMD_TEAM_REQUEST = 5113;
+        public const short CMD_TEAM_NICK = 5114;
+        public const short CMD_TEAM_OUT = 5115;
+        public const short CMD_TEAM_DISMISS = 5116;
+        public const short CMD_ROOM_RISEN = 5117;
+        public const short CMD_ROOM_LEAVE = 5118;
+        public const short CMD_ROOM_USEPROPS = 5119;
+        public const short CMD_TEAM_BCINVITE = 5211;
+        public const short CMD_TEAM_BCREQUEST = 5212;
+        public const short CMD_TEAM_BCNICK = 5213;
+        public const short CMD_TEAM_BCDISMISS = 5214;
+        public const short CMD_TEAM_BCOUT = 5215;
+        public const short CMD_ROOM_TEAMJOIN = 5121;
+        public const short CMD_ROOM_BCTIMEOUT = 5221;
+        public const short CMD_ROOM_LINK_BC = 5200;
+        public const short CMD_ROOM_BC = 5201;
+        public const short CMD_ROOM_TOP_BC = 5202;
+        public const short CMD_ROOM_DIE_BC = 5203;
+        public const short CMD_ROOM_OVER_BC = 5204;
+        public const short CMD_ROOM_EATED_BC = 5205;
+        public const short CMD_BILLING_LIST = 6101;
+        public const short CMD_SHOP_LIST = 6201;
+        public const short CMD_SHOP_BUY = 6202;
+        public const short CMD_BAG_LIST = 6301;
+        public const short CMD_SKIN_SELECT = 6302;
+        public const short CMD_PROP_SELECT = 6304;
+    }
+}

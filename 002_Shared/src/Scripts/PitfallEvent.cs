@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class PitfallEvent : NetworkBehaviour
+{
+    void UNetVersion()
+    {
+        
+    }
+    public override bool OnSerialize(NetworkWriter writer, bool forceAll)
+    {
+       
+        bool result = default(bool);
+        return result;
+    }
+    public override void OnDeserialize(NetworkReader reader, bool initialState)
+    {
+        
+    }
+}
