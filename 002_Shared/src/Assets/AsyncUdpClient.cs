@@ -3,7 +3,6 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using JsonFx.Json;
 
 
 namespace AsyncClient
@@ -37,7 +36,7 @@ namespace AsyncClient
             clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 
             //server endpoint，IP + 端口  
-            IPEndPoint ipEndPoint = new IPEndPoint(IPAddress.Parse("192.168.0.205"), 8002);
+            IPEndPoint ipEndPoint = new IPEndPoint(IPAddress.Parse(ConfigurationFile.GetConfig("UDPAddress")), 8002);
             //转型  
             epServer = (EndPoint)ipEndPoint;
 

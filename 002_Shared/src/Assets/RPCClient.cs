@@ -28,7 +28,7 @@ public class RPCClient : MonoBehaviour
     void Start()
     {
         Application.runInBackground = true;
-        Network.Connect("192.168.0.159", 8080);
+        Network.Connect(ConfigurationFile.GetConfig("RPCAddress"), 8080);
     }
 
 

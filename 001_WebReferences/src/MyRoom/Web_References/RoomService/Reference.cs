@@ -7,6 +7,43 @@ namespace RoomLibrary.WebReference {
     using System.ComponentModel;
     
     
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Web.Services.WebServiceBindingAttribute(Name="BasicHttpBinding_IRoomService", Namespace="http://tempuri.org/")]
+    public partial class RoomService : System.Web.Services.Protocols.SoapHttpClientProtocol {
+        
+        /// <remarks/>
+        public RoomService() {
+            this.Url = ConfigurationFile.GetConfig("RoomLibrary");
+        }
+        
+        /// <remarks/>
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/IRoomService/getConfig", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [return: System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public sys_room getConfig([System.Xml.Serialization.XmlElementAttribute(IsNullable=true)] string RID) {
+            object[] results = this.Invoke("getConfig", new object[] {
+                        RID});
+            return ((sys_room)(results[0]));
+        }
+        
+        /// <remarks/>
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/IRoomService/balance", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public void balance([System.Xml.Serialization.XmlElementAttribute(IsNullable=true)] string RID, long id, int top, int size, int eat, int time, out bool balanceResult, [System.Xml.Serialization.XmlIgnoreAttribute()] out bool balanceResultSpecified) {
+            object[] results = this.Invoke("balance", new object[] {
+                        RID,
+                        id,
+                        top,
+                        size,
+                        eat,
+                        time});
+            balanceResult = ((bool)(results[0]));
+            balanceResultSpecified = ((bool)(results[1]));
+        }
+    }
+    
+    
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.30319.34234")]
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]

@@ -3,8 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using System.Runtime.InteropServices;
 using UnityEngine.Networking;
-using Ultra;
 
 public class PlayerChildSnyc : NetworkBehaviour
 {
@@ -445,4 +445,72 @@ public class PlayerChildSnyc : NetworkBehaviour
 
     bool unLocalPlayerSetLock;
 
+
+    public int Networksize
+    {
+        get
+        {
+            return size;
+        }
+        [param: In]
+        set
+        {
+            base.SetSyncVar<int>(value, ref size, 4u);
+        }
+    }
+
+    public string NetworkparentName
+    {
+        get
+        {
+            return parentName;
+        }
+        [param: In]
+        set
+        {
+            base.SetSyncVar<string>(value, ref parentName, 2u);
+        }
+    }
+
+    protected static void InvokeCmdCmdSetSize(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdSetSize called on client.");
+        }
+        else
+        {
+            ((PlayerChildSnyc)obj).CmdSetSize((int)reader.ReadPackedUInt32());
+        }
+    }
+
+    static PlayerChildSnyc()
+    {
+        kCmdCmdSetSize = -1424423440;
+        NetworkBehaviour.RegisterCommandDelegate(typeof(PlayerChildSnyc), kCmdCmdSetSize, new NetworkBehaviour.CmdDelegate(InvokeCmdCmdSetSize));
+        NetworkCRC.RegisterBehaviour("PlayerChildSnyc", 0);
+    }
+
+    public void CallCmdSetSize(int setSize)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdSetSize called on server.");
+            return;
+        }
+        if (base.isServer)
+        {
+            this.CmdSetSize(setSize);
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdSetSize);
+        networkWriter.Write(base.GetComponent<NetworkIdentity>().netId);
+        networkWriter.WritePackedUInt32((uint)setSize);
+        base.SendCommandInternal(networkWriter, 0, "CmdSetSize");
+    }
+
+    static int kCmdCmdSetSize;
 }

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using System.Runtime.InteropServices;
 using UnityEngine.Networking;
 
 public class PlayerSnycData : NetworkBehaviour
@@ -104,5 +105,31 @@ public class PlayerSnycData : NetworkBehaviour
         }
 
 
+    }
+
+    public int NetworkdevourNumber
+    {
+        get
+        {
+            return devourNumber;
+        }
+        [param: In]
+        set
+        {
+            base.SetSyncVar<int>(value, ref devourNumber, 128u);
+        }
+    }
+
+    public string NetworkeatName
+    {
+        get
+        {
+            return eatName;
+        }
+        [param: In]
+        set
+        {
+            base.SetSyncVar<string>(value, ref eatName, 512u);
+        }
     }
 }

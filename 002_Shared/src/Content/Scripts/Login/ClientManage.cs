@@ -580,6 +580,10 @@ public class ClientManage : MonoBehaviour {
                     MainInterfaceState.connectionState = MainInterfaceState.ConnectionState.Login;
                     userProfile.SaveAllData();
                     UpdateNiceName();
+                    GetShopList();
+                    GetShillList();
+                    GetDimondList();
+                    GetBagList();
                 }
                 break;
             case 1102:

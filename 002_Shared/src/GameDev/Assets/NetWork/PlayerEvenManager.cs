@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Runtime.InteropServices;
 using UnityEngine.Networking;
 using System.Collections;
 using System.Linq;
@@ -199,4 +200,48 @@ public class PlayerEvenManager : NetworkBehaviour {
     void CmdDirectionToServer(Vector3 direction) {
         moveDirection = direction;
     }
+
+    protected static void InvokeCmdCmdLaunchToServer(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command CmdLaunchToServer called on client.");
+        }
+        else
+        {
+            ((PlayerEvenManager)obj).CmdLaunchToServer(reader.ReadVector2(), reader.ReadVector2(), reader.ReadString());
+        }
+    }
+
+    static PlayerEvenManager()
+    {
+        kCmdCmdLaunchToServer = 1530419776;
+        NetworkBehaviour.RegisterCommandDelegate(typeof(PlayerEvenManager), kCmdCmdLaunchToServer, new NetworkBehaviour.CmdDelegate(InvokeCmdCmdLaunchToServer));
+        NetworkCRC.RegisterBehaviour("PlayerEvenManager", 0);
+    }
+
+    public void CallCmdLaunchToServer(Vector2 pos, Vector2 dis, string name)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdLaunchToServer called on server.");
+            return;
+        }
+        if (base.isServer)
+        {
+            this.CmdLaunchToServer(pos, dis, name);
+            return;
+        }
+        NetworkWriter networkWriter = new NetworkWriter();
+        networkWriter.Write((short)0);
+        networkWriter.Write((short)5);
+        networkWriter.WritePackedUInt32((uint)kCmdCmdLaunchToServer);
+        networkWriter.Write(base.GetComponent<NetworkIdentity>().netId);
+        networkWriter.Write(pos);
+        networkWriter.Write(dis);
+        networkWriter.Write(name);
+        base.SendCommandInternal(networkWriter, 0, "CmdLaunchToServer");
+    }
+
+    static int kCmdCmdLaunchToServer;
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Runtime.InteropServices;
 using UnityEngine.Networking;
 
 
@@ -65,5 +66,24 @@ public class DevourRadioSnyc : NetworkBehaviour {
             yield return 0;
         }
 
+    }
+
+    public string NetworkradioMessage
+    {
+        get
+        {
+            return radioMessage;
+        }
+        [param: In]
+        set
+        {
+            if (NetworkServer.localClientActive && !base.syncVarHookGuard)
+            {
+                base.syncVarHookGuard = true;
+                this.SyncRadioMessage(value);
+                base.syncVarHookGuard = false;
+            }
+            base.SetSyncVar<string>(value, ref radioMessage, 1u);
+        }
     }
 }

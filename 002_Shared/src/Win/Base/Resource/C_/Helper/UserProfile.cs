@@ -595,35 +595,35 @@ public class UserProfile : MonoBehaviour
 
             this._errorDate = (string)dict["ErrorDate"];
 
-            this._roomPost = (int)dict["RoomPost"];
+            this._roomPost = Convert.ToInt32(dict["RoomPost"]);
 
-            this._roomType = (byte)((int)dict["RoomType"]);
+            this._roomType = (byte)Convert.ToInt32(dict["RoomType"]);
 
             this._connectString = (string)dict["ConnectString"];
 
-            this._helperPort = (int)dict["HelperPort"];
+            this._helperPort = Convert.ToInt32(dict["HelperPort"]);
 
             this._isServer = (bool)dict["IsServer"];
 
-            this._diamond = (int)dict["Diamond"];
+            this._diamond = Convert.ToInt32(dict["Diamond"]);
 
-            this._gamePlayTotal = (int)dict["GamePlayTotal"];
+            this._gamePlayTotal = Convert.ToInt32(dict["GamePlayTotal"]);
 
-            this._grandChampion = (int)dict["GrandChampion"];
+            this._grandChampion = Convert.ToInt32(dict["GrandChampion"]);
 
-            this._totalDevour = (int)dict["TotalDevour"];
+            this._totalDevour = Convert.ToInt32(dict["TotalDevour"]);
 
-            this._maxSize = (int)dict["MaxSize"];
+            this._maxSize = Convert.ToInt32(dict["MaxSize"]);
 
-            this._maxDevour = (int)dict["MaxDevour"];
+            this._maxDevour = Convert.ToInt32(dict["MaxDevour"]);
 
-            this._headPortrait = (int)dict["HeadPortrait"];
+            this._headPortrait = Convert.ToInt32(dict["HeadPortrait"]);
 
-            this._exp =(int) dict["Exp"];
+            this._exp =Convert.ToInt64(dict["Exp"]);
 
             this._sign = (string)dict["Sign"];
 
-            this._grade = (int)dict["Grade"];
+            this._grade = Convert.ToInt32(dict["Grade"]);
 
             this._account = (string)dict["Account"];
 
@@ -631,7 +631,7 @@ public class UserProfile : MonoBehaviour
 
             this._mailbox = (string)dict["Mailbox"];
 
-            this._age = (int)dict["Age"];
+            this._age = Convert.ToInt32(dict["Age"]);
 
             this._gender = (bool)dict["Gender"];
 
@@ -641,11 +641,11 @@ public class UserProfile : MonoBehaviour
 
             this._isBind = (bool)dict["IsBind"];
 
-            this._moveType = (int)dict["MoveType"];
+            this._moveType = Convert.ToInt32(dict["MoveType"]);
 
-            this._spheresSizeType = (int)dict["SpheresSizeType"];
+            this._spheresSizeType = Convert.ToInt32(dict["SpheresSizeType"]);
 
-            this._networkType = (int)dict["NetworkType"];
+            this._networkType = Convert.ToInt32(dict["NetworkType"]);
 
             this._musicSet = (bool)dict["MusicSet"];
 
@@ -661,13 +661,13 @@ public class UserProfile : MonoBehaviour
 
             this._isNewbie = (bool)dict["IsNewbie"];
 
-            this._skinId = (int)dict["SkinId"];
+            this._skinId = Convert.ToInt32(dict["SkinId"]);
 
-            this._propCount = (int)dict["PropCount"];
+            this._propCount = Convert.ToInt32(dict["PropCount"]);
 
             this._bgMusicSet = (bool)dict["BgMusicSet"];
 
-            this._useProps = (int)dict["UseProps"];
+            this._useProps = Convert.ToInt32(dict["UseProps"]);
             
             string haveSkinJson = (string)dict["HaveSkin"];
         }

@@ -1602,11 +1602,11 @@ public class MainInterface : MonoBehaviour
             }
 
 
-            Transform genderTransform = accountTransform.FindChild("Gender");
+            Transform bindGenderTransform = accountTransform.FindChild("Gender");
 
-            if (genderTransform != null)
+            if (bindGenderTransform != null)
             {
-                UIToggle gender = genderTransform.FindChild("Toggle-man").GetComponent<UIToggle>();
+                UIToggle gender = bindGenderTransform.FindChild("Toggle-man").GetComponent<UIToggle>();
                 bind.sex = gender.value ? (byte)1 : (byte)0;
             }
 

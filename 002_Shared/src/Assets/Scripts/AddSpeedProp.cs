@@ -1,0 +1,6 @@
+/// <summary>
+/// 附加速度道具数据
+/// </summary>
+public class AddSpeedProp
+{
+}

@@ -1,0 +1,219 @@
+// Stand-in for the Unity player loop: the host program (example/ or a test) registers scenes and
+// resources, then steps frames; each frame sends Start, FixedUpdate, Update, the coroutines, the
+// trigger messages, and ends with the destroyed objects and a pending LoadLevel.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Host
+    {
+        internal static readonly List<GameObject> roots = new List<GameObject>();
+        internal static readonly List<Object> destroyQueue = new List<Object>();
+        internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        private static HashSet<string> touching = new HashSet<string>();
+        internal static string pendingLevel;
+        internal static bool stepping;
+        internal static bool building;
+
+        /// <summary>Set by Application.Quit: the host's loop ends.</summary>
+        public static bool QuitRequested;
+
+        public static void RegisterScene(string name, Action build) { scenes[name] = build; }
+        public static void RegisterResource(string path, Object asset) { resources[path] = asset; }
+
+        /// <summary>An object kept out of the scene, as a prefab is: no messages, not found by name.</summary>
+        public static GameObject Asset(string name)
+        {
+            var go = new GameObject(name);
+            go.asset = true;
+            roots.Remove(go);
+            return go;
+        }
+
+        /// <summary>A new object under a parent (or a root), built before its scripts wake.</summary>
+        public static GameObject Child(GameObject parent, string name)
+        {
+            return new GameObject(name, parent == null ? null : parent.transform);
+        }
+
+        /// <summary>Clears the whole engine state, for a fresh run in the same process.</summary>
+        public static void Reset()
+        {
+            roots.Clear(); destroyQueue.Clear(); scenes.Clear(); resources.Clear(); touching.Clear();
+            pendingLevel = null; QuitRequested = false; Time.frameCount = 0; Time.time = 0;
+            Application.loadedLevelName = "";
+            UnityEngine.Networking.NetworkServer.Reset();
+        }
+
+        public static IEnumerable<GameObject> AllObjects(bool includeInactive)
+        {
+            var list = new List<GameObject>();
+            foreach (var r in roots.ToList()) Walk(r.transform, includeInactive, list);
+            return list;
+        }
+
+        private static void Walk(Transform t, bool includeInactive, List<GameObject> list)
+        {
+            if (t.destroyed || (!includeInactive && !t.gameObject.activeSelf)) return;
+            list.Add(t.gameObject);
+            foreach (var c in t.children.ToList()) Walk(c, includeInactive, list);
+        }
+
+        internal static MethodInfo FindMethod(Type type, string name, int args)
+        {
+            string key = type.FullName + "." + name + "/" + args;
+            MethodInfo m;
+            if (methods.TryGetValue(key, out m)) return m;
+            for (Type t = type; t != null && m == null; t = t.BaseType)
+                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
+            methods[key] = m;
+            return m;
+        }
+
+        /// <summary>Sends a message by name, as Unity does; an exception is logged and the frame goes on.</summary>
+        public static void Send(MonoBehaviour b, string message, params object[] args)
+        {
+            var m = FindMethod(b.GetType(), message, args.Length);
+            if (m == null || b.destroyed) return;
+            try { m.Invoke(b, args); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        }
+
+        internal static bool Runs(MonoBehaviour b)
+        {
+            if (b.destroyed || !b.enabled || !b.awoken) return false;
+            if (b is UnityEngine.Networking.NetworkBehaviour)
+                return UnityEngine.Networking.NetworkServer.active || UnityEngine.Networking.NetworkClient.active;
+            return true;
+        }
+
+        /// <summary>Runs one frame.</summary>
+        public static void Step()
+        {
+            stepping = true;
+            Time.frameCount++;
+            Time.time += Time.deltaTime;
+            var all = AllObjects(false).SelectMany(o => o.GetComponents<MonoBehaviour>()).ToList();
+            foreach (var b in all.Where(b => !b.started && Runs(b)).ToList()) { b.started = true; Send(b, "Start"); }
+            foreach (var b in all) if (b.started && Runs(b)) Send(b, "FixedUpdate");
+            foreach (var b in all) if (b.started && Runs(b)) Send(b, "Update");
+            foreach (var b in all)
+                if (!b.destroyed && b.gameObject.activeInHierarchy)
+                    foreach (var co in b.coroutines.ToList()) Advance(co, b);
+            Triggers();
+            EndFrame();
+            stepping = false;
+            if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; Load(level); }
+        }
+
+        internal static void Advance(Coroutine co, MonoBehaviour owner)
+        {
+            try
+            {
+                while (!co.done && co.stack.Count > 0)
+                {
+                    var top = co.stack.Peek();
+                    if (!top.MoveNext()) { co.stack.Pop(); continue; }
+                    var y = top.Current;
+                    if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
+                    if (y is Coroutine && !((Coroutine)y).done) co.stack.Push(Wait((Coroutine)y));
+                    return;
+                }
+            }
+            catch (Exception e) { Debug.LogException(e); }
+            co.done = true;
+            owner.coroutines.Remove(co);
+        }
+
+        private static IEnumerator Wait(Coroutine other)
+        {
+            while (!other.done) yield return null;
+        }
+
+        private static void Triggers()
+        {
+            var colliders = AllObjects(false).SelectMany(o => o.GetComponents<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
+            var listeners = colliders.Where(c => c.GetComponents<MonoBehaviour>().Any(b =>
+                FindMethod(b.GetType(), "OnTriggerEnter", 1) != null || FindMethod(b.GetType(), "OnTriggerStay", 1) != null)).ToList();
+            var now = new HashSet<string>();
+            foreach (var a in listeners)
+                foreach (var b in colliders)
+                {
+                    if (a == b || a.destroyed || b.destroyed || !a.enabled || !b.enabled) continue;
+                    float d = Vector3.Distance(a.transform.position, b.transform.position);
+                    if (d > a.WorldRadius + b.WorldRadius) continue;
+                    string key = a.GetHashCode() + ":" + b.GetHashCode();
+                    now.Add(key);
+                    string message = touching.Contains(key) ? "OnTriggerStay" : "OnTriggerEnter";
+                    foreach (var s in a.GetComponents<MonoBehaviour>()) if (Runs(s)) Send(s, message, b);
+                }
+            touching = now;
+        }
+
+        private static void EndFrame()
+        {
+            while (destroyQueue.Count > 0)
+            {
+                var list = destroyQueue.ToList();
+                destroyQueue.Clear();
+                foreach (var o in list) Remove(o);
+            }
+        }
+
+        internal static void Remove(Object o)
+        {
+            if (o.destroyed) return;
+            var go = o as GameObject;
+            if (go == null)
+            {
+                var c = (Component)o;
+                if (c is Transform) { Remove(c.gameObject); return; }
+                var b = c as MonoBehaviour;
+                if (b != null && b.awoken)
+                {
+                    if (b.enabled && c.gameObject.activeInHierarchy) Send(b, "OnDisable");
+                    Send(b, "OnDestroy");
+                }
+                c.destroyed = true;
+                c.gameObject.components.Remove(c);
+                return;
+            }
+            foreach (var child in go.transform.children.ToList()) Remove(child.gameObject);
+            foreach (var b in go.GetComponents<MonoBehaviour>())
+                if (b.awoken)
+                {
+                    if (b.enabled && go.activeInHierarchy) Send(b, "OnDisable");
+                    Send(b, "OnDestroy");
+                }
+            foreach (var c in go.components) c.destroyed = true;
+            go.destroyed = true;
+            if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
+            roots.Remove(go);
+        }
+
+        internal static void Load(string name)
+        {
+            if (stepping) { pendingLevel = name; return; }
+            foreach (var r in roots.Where(r => !r.keep).ToList()) Remove(r);
+            Application.loadedLevelName = name;
+            Action build;
+            building = true;
+            try
+            {
+                if (scenes.TryGetValue(name, out build)) build();
+                else Debug.LogError("Scene '" + name + "' couldn't be loaded");
+            }
+            finally { building = false; }
+            foreach (var r in roots.ToList()) r.Wake(false);
+            foreach (var b in AllObjects(false).SelectMany(o => o.GetComponents<MonoBehaviour>()).ToList())
+                if (b.awoken) Send(b, "OnLevelWasLoaded", 0);
+        }
+    }
+}
