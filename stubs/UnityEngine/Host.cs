@@ -45,6 +45,7 @@ namespace UnityEngine
         /// <summary>Clears the whole engine state, for a fresh run in the same process.</summary>
         public static void Reset()
         {
+            foreach (var o in AllObjects(true)) { o.destroyed = true; foreach (var c in o.components) c.destroyed = true; }
             roots.Clear(); destroyQueue.Clear(); scenes.Clear(); resources.Clear(); touching.Clear();
             pendingLevel = null; QuitRequested = false; Time.frameCount = 0; Time.time = 0;
             Application.loadedLevelName = "";

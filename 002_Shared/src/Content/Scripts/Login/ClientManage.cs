@@ -186,7 +186,7 @@ public class ClientManage : MonoBehaviour {
 
     }
     bool heartbeatLock;
-    float heartbeatTime;
+    float heartbeatTime = 1;
     private bool listLock;
     private void NormalConnectCallback(IAsyncResult ar) {
         TcpClient client = (TcpClient)ar.AsyncState;
