@@ -9,17 +9,18 @@ using UnityEngine;
 public static class Game
 {
     public static DotServer.Server server;
+    static string config;
 
     public static void Boot()
     {
         Host.Reset();
         PlayerPrefs.path = Path.GetTempFileName();
         MainInterfaceState.connectionState = MainInterfaceState.ConnectionState.NoConnectionServer;
-        if (server != null) return;
+        if (server != null) { ConfigurationFile.filePath = config; return; }
         int tcp = FreePort(), udp = FreePort(), http = FreePort();
         server = new DotServer.Server();
         server.Start(tcp, udp, http);
-        ConfigurationFile.filePath = Path.GetTempFileName();
+        ConfigurationFile.filePath = config = Path.GetTempFileName();
         File.WriteAllText(ConfigurationFile.filePath, "TCPAddress=127.0.0.1\nPorts=" + tcp + "\nChannel=1\nRoomLibrary=http://127.0.0.1:" + http +
             "/RoomLibrary.asmx\nUDPAddress=127.0.0.1\nUDPPort=" + udp + "\nRPCAddress=127.0.0.1\n");
     }
@@ -46,12 +47,24 @@ public static class Game
         return until == null;
     }
 
-    /// <summary>The first scene: ClientManage, as the game starts.</summary>
-    public static ClientManage Start()
+    /// <summary>The first scene, as the game starts; with offline, a settings file whose server port answers nothing.</summary>
+    public static ClientManage Start(bool offline = false)
     {
-        Host.RegisterScene("Start", () => new GameObject("ClientManage").AddComponent<ClientManage>());
+        if (offline)
+        {
+            string config = Path.GetTempFileName();
+            File.WriteAllText(config, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(ConfigurationFile.filePath), "Ports=\\d+", "Ports=9"));
+            ConfigurationFile.filePath = config;
+        }
+        Scenes.Register();
         Application.LoadLevel("Start");
         return GameObject.Find("ClientManage").GetComponent<ClientManage>();
+    }
+
+    /// <summary>Frames as fast as they run, for the given seconds of game time.</summary>
+    public static void Fast(float seconds)
+    {
+        for (int i = 0; i < seconds / Time.deltaTime; i++) Host.Step();
     }
 
     public static bool LoggedIn() { return MainInterfaceState.connectionState == MainInterfaceState.ConnectionState.Login; }

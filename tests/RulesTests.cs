@@ -122,6 +122,7 @@ public class RulesTests
     [Fact]
     public void ConfigurationFileReadsItsSettings()
     {
+        ConfigurationFile.filePath = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Configuration.txt");
         Assert.Equal("127.0.0.1", ConfigurationFile.GetConfig("TCPAddress"));
         Assert.Equal(8001, int.Parse(ConfigurationFile.GetConfig("Ports")));
         Assert.StartsWith("http://127.0.0.1:", ConfigurationFile.GetConfig("RoomLibrary"));

@@ -32,3 +32,64 @@ public class StartTests
         Assert.NotEqual(session, UserProfile.Instance().Session);
     }
 }
+
+public class BaseDataTests
+{
+    [Fact]
+    public void TheFourListsFillBasicProfileAndTheLogoLoads()
+    {
+        Game.Boot();
+        Game.Start();
+        Assert.True(Game.Run(10, () => Application.loadedLevelName == "LogoAnim"));
+        var basic = BasicProfile.Instance();
+        Assert.Contains(basic.shopData.Values, s => s.item == 4004 && s.type == 5);
+        Assert.True(basic.skinData.ContainsKey(5000));
+        Assert.Equal(3, basic.propsData[4004].count);
+        Assert.NotEmpty(basic.skillsData[basic.propsData[4004].skillID].buffRate);
+        Assert.Equal(10, basic.dimondData.Count);
+    }
+
+    [Fact]
+    public void WithoutTheServerTheLabelSaysTheDataFailed()
+    {
+        Game.Boot();
+        Game.Start(offline: true);
+        Game.Fast(21);
+        Assert.NotEqual("LogoAnim", Application.loadedLevelName);
+        Assert.Equal("基础数据初始化失败，请重新打开游戏", Scenes.Find("UpdateVersion/lable").GetComponent<UILabel>().text);
+    }
+}
+
+public class ConnectionTests
+{
+    [Fact]
+    public void HeartbeatEveryTenSecondsAndMaintenanceQuits()
+    {
+        var log = new System.Collections.Generic.List<string>();
+        var output = Debug.output;
+        Debug.output = s => { lock (log) log.Add(s); };
+        try
+        {
+            Game.Boot();
+            Game.Start();
+            Assert.True(Game.Run(10, Game.LoggedIn));
+            Game.Fast(10);
+            lock (log) Assert.Contains("sendMessage:1000", log);
+            Game.server.Maintenance();
+            Assert.True(Game.Run(5, () => Host.QuitRequested));
+        }
+        finally { Debug.output = output; }
+    }
+
+    [Fact]
+    public void ARequestWhileDisconnectedReconnectsAndSaysSo()
+    {
+        Game.Boot();
+        Game.Start(offline: true);
+        Game.Run(0.5f);
+        Application.LoadLevel("MainInterface");
+        Game.Run(1);
+        GameObject.Find("MainInterface").GetComponent<MainInterface>().GetTopList();
+        Assert.Equal("网络在开小差，请检测您的网络", Scenes.Find("MainInterface/iterfaceMesssage/messageLable").GetComponent<UILabel>().text);
+    }
+}

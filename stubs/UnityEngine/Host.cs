@@ -204,6 +204,7 @@ namespace UnityEngine
             if (stepping) { pendingLevel = name; return; }
             foreach (var r in roots.Where(r => !r.keep).ToList()) Remove(r);
             Application.loadedLevelName = name;
+            Debug.Log("[scene] " + name);
             Action build;
             building = true;
             try
