@@ -104,6 +104,7 @@ public static class Program
         if (toggle != null) text += " toggle=" + (toggle.value ? "on" : "off");
         var panel = t.GetComponent<UIPanel>();
         if (panel != null) text += " alpha=" + panel.alpha.ToString("0.##");
+        if (t.GetComponent<UnityEngine.Networking.NetworkIdentity>() != null) text += " pos=" + t.position;
         Console.WriteLine(text);
         foreach (Transform child in t) Show(child, indent + "  ");
     }
