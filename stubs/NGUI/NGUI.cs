@@ -89,7 +89,6 @@ public static class NGUITools
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
         var go = (GameObject)Object.Instantiate(prefab);
-        go.name = prefab.name;
         go.transform.parent = parent.transform;
         go.transform.localPosition = Vector3.zero;
         go.transform.localScale = prefab.transform.localScale;
