@@ -22,7 +22,7 @@ public static class Game
         server.Start(tcp, udp, http);
         ConfigurationFile.filePath = config = Path.GetTempFileName();
         File.WriteAllText(ConfigurationFile.filePath, "TCPAddress=127.0.0.1\nPorts=" + tcp + "\nChannel=1\nRoomLibrary=http://127.0.0.1:" + http +
-            "/RoomLibrary.asmx\nUDPAddress=127.0.0.1\nUDPPort=" + udp + "\nRPCAddress=127.0.0.1\n");
+            "/RoomLibrary.asmx\nUDPAddress=127.0.0.1\nRPCAddress=127.0.0.1\n");
     }
 
     static int FreePort()

@@ -4,7 +4,6 @@ namespace UnityEngine
 {
     public class Collider : Behaviour
     {
-        public bool isTrigger;
         internal virtual float WorldRadius { get { return 0; } }
 
         public Bounds bounds

@@ -41,8 +41,6 @@ namespace UnityEngine
     {
         /// <summary>The host's fixed step.</summary>
         public static float deltaTime = 0.02f;
-        public static float time;
-        public static int frameCount;
     }
 
     public struct Touch
@@ -101,8 +99,6 @@ namespace UnityEngine
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()
         {

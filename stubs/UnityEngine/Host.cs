@@ -47,7 +47,7 @@ namespace UnityEngine
         {
             foreach (var o in AllObjects(true)) { o.destroyed = true; foreach (var c in o.components) c.destroyed = true; }
             roots.Clear(); destroyQueue.Clear(); scenes.Clear(); resources.Clear(); touching.Clear();
-            pendingLevel = null; QuitRequested = false; Time.frameCount = 0; Time.time = 0;
+            pendingLevel = null; QuitRequested = false;
             Application.loadedLevelName = "";
             UnityEngine.Networking.NetworkServer.Reset();
         }
@@ -99,8 +99,6 @@ namespace UnityEngine
         public static void Step()
         {
             stepping = true;
-            Time.frameCount++;
-            Time.time += Time.deltaTime;
             var all = AllObjects(false).SelectMany(o => o.GetComponents<MonoBehaviour>()).ToList();
             foreach (var b in all.Where(b => !b.started && Runs(b)).ToList()) { b.started = true; Send(b, "Start"); }
             foreach (var b in all) if (b.started && Runs(b)) Send(b, "FixedUpdate");
@@ -176,27 +174,25 @@ namespace UnityEngine
             {
                 var c = (Component)o;
                 if (c is Transform) { Remove(c.gameObject); return; }
-                var b = c as MonoBehaviour;
-                if (b != null && b.awoken)
-                {
-                    if (b.enabled && c.gameObject.activeInHierarchy) Send(b, "OnDisable");
-                    Send(b, "OnDestroy");
-                }
+                if (c is MonoBehaviour) Retire((MonoBehaviour)c);
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
                 return;
             }
             foreach (var child in go.transform.children.ToList()) Remove(child.gameObject);
-            foreach (var b in go.GetComponents<MonoBehaviour>())
-                if (b.awoken)
-                {
-                    if (b.enabled && go.activeInHierarchy) Send(b, "OnDisable");
-                    Send(b, "OnDestroy");
-                }
+            foreach (var b in go.GetComponents<MonoBehaviour>()) Retire(b);
             foreach (var c in go.components) c.destroyed = true;
             go.destroyed = true;
             if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
             roots.Remove(go);
+        }
+
+        /// <summary>OnDisable (when it was running) and OnDestroy to a script that woke.</summary>
+        private static void Retire(MonoBehaviour b)
+        {
+            if (!b.awoken) return;
+            if (b.enabled && b.gameObject.activeInHierarchy) Send(b, "OnDisable");
+            Send(b, "OnDestroy");
         }
 
         internal static void Load(string name)

@@ -59,12 +59,10 @@ namespace UnityEngine.Networking
         public bool isServer { get { return NetworkServer.active; } }
         public bool isClient { get { return NetworkClient.active; } }
         public bool isLocalPlayer { get { var id = Identity; return id != null && id.isLocalPlayer; } }
-        public bool hasAuthority { get { return isServer || isLocalPlayer; } }
         public short playerControllerId { get { var id = Identity; return id == null ? (short)-1 : id.playerControllerId; } }
         public NetworkInstanceId netId { get { var id = Identity; return id == null ? new NetworkInstanceId() : id.netId; } }
 
         public virtual void OnStartServer() { }
-        public virtual void OnStartClient() { }
         public virtual void OnStartLocalPlayer() { }
         public virtual bool OnSerialize(NetworkWriter writer, bool initialState) { return false; }
         public virtual void OnDeserialize(NetworkReader reader, bool initialState) { }
@@ -142,7 +140,6 @@ namespace UnityEngine.Networking
             id.isLocalPlayer = true;
             NetworkServer.Spawn(go);
             localPlayers.Add(new PlayerController { playerControllerId = playerControllerId, gameObject = go });
-            foreach (var b in go.GetComponents<NetworkBehaviour>()) b.OnStartClient();
             foreach (var b in go.GetComponents<NetworkBehaviour>()) b.OnStartLocalPlayer();
             return true;
         }

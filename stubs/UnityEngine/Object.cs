@@ -35,7 +35,6 @@ namespace UnityEngine
         public override string ToString() { return name; }
 
         public static void Destroy(Object obj) { if (!ReferenceEquals(obj, null)) Host.destroyQueue.Add(obj); }
-        public static void Destroy(Object obj, float t) { Destroy(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj is Component ? ((Component)obj).gameObject : obj as GameObject;
@@ -97,12 +96,6 @@ namespace UnityEngine
                     }
                     f.SetValue(to, v);
                 }
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var go in Host.AllObjects(true)) { var c = go.GetComponent(typeof(T)); if (c != null) return c as T; }
-            return null;
         }
     }
 
@@ -270,12 +263,10 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public void Translate(Vector3 translation) { localPosition += translation; }
-        public void SetParent(Transform p) { parent = p; }
 
         public Transform Find(string name)
         {
@@ -348,9 +339,6 @@ namespace UnityEngine
             foreach (var co in coroutines.Where(c => c.stack.Contains(routine)).ToList()) { co.done = true; coroutines.Remove(co); }
         }
 
-        public void StopAllCoroutines() { foreach (var co in coroutines) co.done = true; coroutines.Clear(); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
