@@ -102,6 +102,8 @@ public static class Program
         if (input != null) text += " input=\"" + input.value + "\"";
         var toggle = t.GetComponent<UIToggle>();
         if (toggle != null) text += " toggle=" + (toggle.value ? "on" : "off");
+        var popup = t.GetComponent<UIPopupList>();
+        if (popup != null) text += " popup=" + popup.value + " [" + string.Join("|", popup.items) + "]";
         var panel = t.GetComponent<UIPanel>();
         if (panel != null) text += " alpha=" + panel.alpha.ToString("0.##");
         if (t.GetComponent<UnityEngine.Networking.NetworkIdentity>() != null) text += " pos=" + t.position;

@@ -68,4 +68,35 @@ public static class Game
     }
 
     public static bool LoggedIn() { return MainInterfaceState.connectionState == MainInterfaceState.ConnectionState.Login; }
+
+    /// <summary>Logged in, on the main interface, its opening fade done.</summary>
+    public static MainInterface Main()
+    {
+        Start();
+        if (!Run(10, () => Application.loadedLevelName == "LogoAnim")) throw new TimeoutException("no LogoAnim");
+        Application.LoadLevel("MainInterface");
+        Fast(1.1f);
+        return GameObject.Find("MainInterface").GetComponent<MainInterface>();
+    }
+
+    public static string Message() { return Scenes.Find("MainInterface/iterfaceMesssage/messageLable").GetComponent<UILabel>().text; }
+
+    public static UILabel Label(string path) { return Scenes.Find(path).GetComponent<UILabel>(); }
+
+    /// <summary>Another client's request on its own connection, as ClientManage frames it; the first reply to it, or null after a second.</summary>
+    public static Newtonsoft.Json.Linq.JObject Raw(int cmd, object request)
+    {
+        using (var client = new TcpClient("127.0.0.1", int.Parse(ConfigurationFile.GetConfig("Ports"))))
+        {
+            byte[] data = System.Text.Encoding.UTF8.GetBytes("0018" + cmd.ToString("0000") + Newtonsoft.Json.JsonConvert.SerializeObject(request) + "|");
+            client.GetStream().Write(data, 0, data.Length);
+            client.ReceiveTimeout = 1000;
+            var reader = new StreamReader(client.GetStream());
+            var reply = new System.Text.StringBuilder();
+            int c;
+            try { while ((c = reader.Read()) > 0 && c != '|') reply.Append((char)c); }
+            catch (IOException) { return null; }
+            return Newtonsoft.Json.Linq.JObject.Parse(reply.ToString().Substring(8));
+        }
+    }
 }

@@ -260,7 +260,7 @@ namespace DotServer
                         conn.Send(cmd, new
                         {
                             result = "0", count = all.Count, skip = skip + Math.Min(10, Math.Max(0, all.Count - skip)),
-                            list = all.Skip(skip).Take(10).Select(p => new { id = p.Key.id, face = p.Key.face, sex = p.Key.sex, account = p.Key.account, nick = p.Key.nick, num = p.Value })
+                            list = all.Skip(skip).Take(10).Select(p => new { id = p.Key.id, face = p.Key.face, sex = p.Key.sex, account = p.Key.account, nick = p.Key.nick, num = p.Value, status = Status(p.Key) })
                         });
                         break;
                     }
@@ -278,7 +278,7 @@ namespace DotServer
                         break;
                     }
                 case 5101: JoinRoom(me, Guid.NewGuid(), Guid.Empty, false); break;
-                case 5106: break;
+                case 5106:
                 case 5118: foreach (var r in rooms.Values) r.Remove(me.id); break;
                 case 5107:
                     {
@@ -417,6 +417,9 @@ namespace DotServer
             }
         }
 
+        /// <summary>0 offline, 1 online, 2 in a game.</summary>
+        string Status(User u) { return u.conn == null ? "0" : rooms.Values.Any(r => r.Contains(u.id)) ? "2" : "1"; }
+
         static long SkillOf(long item)
         {
             var c = catalogue.FirstOrDefault(o => (long)o[1] == item);
@@ -502,6 +505,8 @@ namespace DotServer
                 list.Add(JObject.FromObject(new { id, top, size, eat, diamond, exp = (long)size }));
                 list.Sort((a, b) => ((int)a["top"]).CompareTo((int)b["top"]));
                 var u = ById(id);
+                HashSet<long> room;
+                if (rooms.TryGetValue(rid, out room)) room.Remove(id);
                 if (u != null)
                 {
                     u.gameTimes++; u.firstTimes += top == 1 ? 1 : 0; u.eatTimes += eat; u.exp += size; u.diamond += diamond;
