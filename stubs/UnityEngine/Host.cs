@@ -15,7 +15,8 @@ namespace UnityEngine
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
-        private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<Type, bool> listeners = new Dictionary<Type, bool>();
+        private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         private static HashSet<string> touching = new HashSet<string>();
         internal static string pendingLevel;
         internal static bool stepping;
@@ -68,7 +69,7 @@ namespace UnityEngine
 
         internal static MethodInfo FindMethod(Type type, string name, int args)
         {
-            string key = type.FullName + "." + name + "/" + args;
+            var key = (type, name, args);
             MethodInfo m;
             if (methods.TryGetValue(key, out m)) return m;
             for (Type t = type; t != null && m == null; t = t.BaseType)
@@ -99,14 +100,15 @@ namespace UnityEngine
         public static void Step()
         {
             stepping = true;
-            var all = AllObjects(false).SelectMany(o => o.GetComponents<MonoBehaviour>()).ToList();
+            var objects = AllObjects(false);
+            var all = objects.SelectMany(o => o.GetComponents<MonoBehaviour>()).ToList();
             foreach (var b in all.Where(b => !b.started && Runs(b)).ToList()) { b.started = true; Send(b, "Start"); }
             foreach (var b in all) if (b.started && Runs(b)) Send(b, "FixedUpdate");
             foreach (var b in all) if (b.started && Runs(b)) Send(b, "Update");
             foreach (var b in all)
                 if (!b.destroyed && b.gameObject.activeInHierarchy)
                     foreach (var co in b.coroutines.ToList()) Advance(co, b);
-            Triggers();
+            Triggers(objects);
             EndFrame();
             stepping = false;
             if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; Load(level); }
@@ -136,24 +138,40 @@ namespace UnityEngine
             while (!other.done) yield return null;
         }
 
-        private static void Triggers()
+        private static void Triggers(IEnumerable<GameObject> objects)
         {
-            var colliders = AllObjects(false).SelectMany(o => o.GetComponents<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
-            var listeners = colliders.Where(c => c.GetComponents<MonoBehaviour>().Any(b =>
-                FindMethod(b.GetType(), "OnTriggerEnter", 1) != null || FindMethod(b.GetType(), "OnTriggerStay", 1) != null)).ToList();
+            var colliders = new List<Collider>();
+            foreach (var o in objects)
+                if (!o.destroyed && o.activeInHierarchy)
+                    foreach (var c in o.GetComponents<Collider>()) if (c.enabled) colliders.Add(c);
+            var centres = colliders.Select(c => c.transform.position).ToArray();
+            var radii = colliders.Select(c => c.WorldRadius).ToArray();
             var now = new HashSet<string>();
-            foreach (var a in listeners)
-                foreach (var b in colliders)
+            for (int i = 0; i < colliders.Count; i++)
+            {
+                var a = colliders[i];
+                var scripts = a.GetComponents<MonoBehaviour>();
+                if (!scripts.Any(Listens)) continue;
+                for (int j = 0; j < colliders.Count; j++)
                 {
-                    if (a == b || a.destroyed || b.destroyed || !a.enabled || !b.enabled) continue;
-                    float d = Vector3.Distance(a.transform.position, b.transform.position);
-                    if (d > a.WorldRadius + b.WorldRadius) continue;
+                    var b = colliders[j];
+                    if (i == j || a.destroyed || b.destroyed || !a.enabled || !b.enabled) continue;
+                    if (Vector3.Distance(centres[i], centres[j]) > radii[i] + radii[j]) continue;
                     string key = a.GetHashCode() + ":" + b.GetHashCode();
                     now.Add(key);
                     string message = touching.Contains(key) ? "OnTriggerStay" : "OnTriggerEnter";
-                    foreach (var s in a.GetComponents<MonoBehaviour>()) if (Runs(s)) Send(s, message, b);
+                    foreach (var s in scripts) if (Runs(s)) Send(s, message, b);
                 }
+            }
             touching = now;
+        }
+
+        private static bool Listens(MonoBehaviour b)
+        {
+            bool listens;
+            if (!listeners.TryGetValue(b.GetType(), out listens))
+                listeners[b.GetType()] = listens = FindMethod(b.GetType(), "OnTriggerEnter", 1) != null || FindMethod(b.GetType(), "OnTriggerStay", 1) != null;
+            return listens;
         }
 
         private static void EndFrame()
