@@ -21,7 +21,7 @@ namespace DotServer
         public long id;
         public Guid session;
         public string account, pass = "", nick = "", mail = "", sign = "没有签名", location = "未知";
-        public int face, sex = 1, age = 18, diamond = 100, exp, lv = 1, gameTimes, firstTimes, eatTimes, maxSize, maxEat;
+        public int face, sex = 1, age = 18, diamond = 30, exp, lv = 1, gameTimes, firstTimes, eatTimes, maxSize, maxEat;
         public HashSet<long> follows = new HashSet<long>();
         public Dictionary<long, int> praisedBy = new Dictionary<long, int>();
         public Dictionary<long, int> bag = new Dictionary<long, int> { { 5000, 1 }, { 4000, 3 }, { 4004, 3 } };
@@ -61,7 +61,7 @@ namespace DotServer
             new object[] { 10L, 5000L, "默认", 6, 0L }, new object[] { 11L, 5001L, "火焰", 6, 0L },
             new object[] { 12L, 5002L, "海洋", 6, 0L }, new object[] { 13L, 5003L, "森林", 6, 0L },
         };
-        static readonly int[] prices = { 2, 2, 2, 2, 0, 60, 120, 200 };
+        static readonly int[] prices = { 1, 1, 1, 1, 0, 20, 60, 120 };
         static readonly string[] colors = { "FFFFFF", "FFFFFF", "FFFFFF", "FFFFFF", "FFFFFF", "FF4000", "0080FF", "20C040" };
 
         readonly object gate = new object();
