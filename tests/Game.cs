@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -86,17 +87,62 @@ public static class Game
     /// <summary>Another client's request on its own connection, as ClientManage frames it; the first reply to it, or null after a second.</summary>
     public static Newtonsoft.Json.Linq.JObject Raw(int cmd, object request)
     {
-        using (var client = new TcpClient("127.0.0.1", int.Parse(ConfigurationFile.GetConfig("Ports"))))
+        using (var peer = new Peer()) return peer.Send(cmd, request, cmd);
+    }
+}
+
+/// <summary>Another player's client on its own connection: requests framed as ClientManage frames them, and the server's replies and pushes.</summary>
+public class Peer : IDisposable
+{
+    readonly TcpClient client = new TcpClient("127.0.0.1", int.Parse(ConfigurationFile.GetConfig("Ports")));
+    readonly System.Collections.Generic.List<byte> pending = new System.Collections.Generic.List<byte>();
+    public long id;
+    public Guid session;
+    public string account, nick = "";
+
+    /// <summary>A guest registered on this connection, with a nickname.</summary>
+    public static Peer Guest(string nick)
+    {
+        var peer = new Peer();
+        var reply = peer.Send(1101, new { }, 1101);
+        peer.id = (long)reply["id"];
+        peer.session = (Guid)reply["session"];
+        peer.account = (string)reply["account"];
+        peer.Send(1204, new { nick = peer.nick = nick });
+        return peer;
+    }
+
+    /// <summary>Sends a request (with this player's id and session once registered); with a reply command, waits up to a second for it.</summary>
+    public Newtonsoft.Json.Linq.JObject Send(int cmd, object request, int reply = 0)
+    {
+        var body = Newtonsoft.Json.Linq.JObject.FromObject(request);
+        if (id != 0) { body["id"] = id; body["session"] = session; }
+        byte[] data = System.Text.Encoding.UTF8.GetBytes("0018" + cmd.ToString("0000") + body.ToString(Newtonsoft.Json.Formatting.None) + "|");
+        client.GetStream().Write(data, 0, data.Length);
+        return reply == 0 ? null : Read(reply);
+    }
+
+    /// <summary>The next message of the given command, skipping others; null after a second.</summary>
+    public Newtonsoft.Json.Linq.JObject Read(int cmd)
+    {
+        var end = DateTime.Now.AddSeconds(1);
+        var buffer = new byte[8192];
+        while (true)
         {
-            byte[] data = System.Text.Encoding.UTF8.GetBytes("0018" + cmd.ToString("0000") + Newtonsoft.Json.JsonConvert.SerializeObject(request) + "|");
-            client.GetStream().Write(data, 0, data.Length);
-            client.ReceiveTimeout = 1000;
-            var reader = new StreamReader(client.GetStream());
-            var reply = new System.Text.StringBuilder();
-            int c;
-            try { while ((c = reader.Read()) > 0 && c != '|') reply.Append((char)c); }
+            int bar;
+            while ((bar = pending.IndexOf((byte)'|')) >= 0)
+            {
+                string message = System.Text.Encoding.UTF8.GetString(pending.GetRange(0, bar).ToArray());
+                pending.RemoveRange(0, bar + 1);
+                if (int.Parse(message.Substring(4, 4)) == cmd) return Newtonsoft.Json.Linq.JObject.Parse(message.Substring(8));
+            }
+            int wait = (int)(end - DateTime.Now).TotalMilliseconds;
+            if (wait <= 0) return null;
+            client.ReceiveTimeout = wait;
+            try { pending.AddRange(buffer.Take(client.GetStream().Read(buffer, 0, buffer.Length))); }
             catch (IOException) { return null; }
-            return Newtonsoft.Json.Linq.JObject.Parse(reply.ToString().Substring(8));
         }
     }
+
+    public void Dispose() { client.Close(); }
 }

@@ -6,10 +6,7 @@ using Xunit;
 
 public class MainInterfaceTests
 {
-    /// <summary>Another player: a guest registered on its own connection (id, session, account).</summary>
-    static Newtonsoft.Json.Linq.JObject Register() { return Game.Raw(1101, new { }); }
-
-    static string Guest() { return (string)Register()["account"]; }
+    static string Guest() { using (var peer = Peer.Guest("")) return peer.account; }
 
     static Transform Grid(string path) { return Scenes.Find("MainInterface/" + path).transform; }
 
@@ -109,13 +106,14 @@ public class MainInterfaceTests
         main.AddAttentionForAccount(input.label);
         Assert.True(Game.Run(5, () => Game.Message() == "不能关注自己"));
 
-        var fan = Register();
-        Game.Raw(2105, new { id = (long)fan["id"], session = (Guid)fan["session"], user = long.Parse(UserProfile.Instance().UserID) });
+        var fan = Peer.Guest("");
+        fan.Send(2105, new { user = long.Parse(UserProfile.Instance().UserID) });
+        Game.Run(0.5f);
         main.SelectRelation(Scenes.Find("MainInterface/Panel-Relation/Button-Praise").transform);
-        Assert.True(Game.Run(5, () => Game.Label("MainInterface/Panel-Relation/FriendContent/Item0/Label-Account").text == (string)fan["account"]));
+        Assert.True(Game.Run(5, () => Game.Label("MainInterface/Panel-Relation/FriendContent/Item0/Label-Account").text == fan.account));
         main.OpenOtherPlayeInfo(Game.Label("MainInterface/Panel-Relation/FriendContent/Item0/Label-Id"));
         var attention = Scenes.Find("MainInterface/Panel-OtherInfo/PersonalData/Button-Attention");
-        Assert.True(Game.Run(5, () => Game.Label("MainInterface/Panel-OtherInfo/PersonalData/Label-Account").text == (string)fan["account"]));
+        Assert.True(Game.Run(5, () => Game.Label("MainInterface/Panel-OtherInfo/PersonalData/Label-Account").text == fan.account));
         Assert.True(attention.GetComponent<UISprite>().enabled);
         main.AddAttention(attention.GetComponent<UIButton>(), attention.GetComponent<UISprite>());
         Assert.True(Game.Run(5, () => Game.Message() == "添加关注成功"));
@@ -127,7 +125,7 @@ public class MainInterfaceTests
     public void RankingByTypeAndItsNextPage()
     {
         Game.Boot();
-        for (int i = 0; i < 11; i++) Register();
+        for (int i = 0; i < 11; i++) Guest();
         var main = Game.Main();
         main.OpenPlane(Scenes.Find("MainInterface/Panel-Ranking").GetComponent<UIPanel>());
         Game.Fast(1);
@@ -138,8 +136,8 @@ public class MainInterfaceTests
         Assert.True(Game.Run(5, () => grid.childCount > 10));
         Assert.Equal("11", grid.GetChild(10).Find("Label-Rank").GetComponent<UILabel>().text);
 
-        var other = Register();
-        Game.Raw(2105, new { id = (long)other["id"], session = (Guid)other["session"], user = long.Parse(UserProfile.Instance().UserID) });
+        using (var other = Peer.Guest("")) other.Send(2105, new { user = long.Parse(UserProfile.Instance().UserID) });
+        Game.Run(0.5f);
         main.TopListTypeButton("Button-Praise", Scenes.Find("MainInterface/Panel-Ranking/Button-Praise/Sprite").GetComponent<UISprite>());
         main.SetRaningTitle(Scenes.Find("MainInterface/Panel-Ranking/Button-Praise").transform, Game.Label("MainInterface/Panel-Ranking/Label-Title"));
         Assert.True(Game.Run(5, () => grid.childCount == 10 && grid.GetChild(0).Find("Label-TotalAdd").GetComponent<UILabel>().text != "0"));

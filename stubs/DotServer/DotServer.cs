@@ -335,7 +335,7 @@ namespace DotServer
                         conn.Send(cmd, new
                         {
                             result = "0", master = ById(team.captain).nick,
-                            users = team.members.Select(ById).Select(u => new { nick = u.nick, face = u.face, sex = u.sex, account = u.account, id = u.id })
+                            users = team.members.Where(i => i != me.id).Select(ById).Select(u => new { nick = u.nick, face = u.face, sex = u.sex, account = u.account, id = u.id })
                         });
                         break;
                     }

@@ -247,8 +247,10 @@ public class ClientManage : MonoBehaviour {
             
     }
 
+    NetworkStream readingStream; //上一次读取未完成时不再读取
     public void ReadData() {
-        if (normalTcpClient.Connected && normalStream != null) {
+        if (normalTcpClient.Connected && normalStream != null && readingStream != normalStream) {
+            readingStream = normalStream;
             normalStream.BeginRead(normalReadBuffer, 0, normalReadBuffer.Length, new AsyncCallback(NormalReadCallback), normalStream);
         }
     }
@@ -264,6 +266,7 @@ public class ClientManage : MonoBehaviour {
         normalOverflow = string.Empty;
 
         if (string.IsNullOrEmpty(readBuffStr)) {
+            readingStream = null;
             return;
         }
 
@@ -273,6 +276,7 @@ public class ClientManage : MonoBehaviour {
             normalMessage.Enqueue(messArr[i]);
             Debug.Log("readBuffStr" + messArr[i].Substring(0, Math.Min(8, messArr[i].Length)));
         }
+        readingStream = null;
         
     }
 
