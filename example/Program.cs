@@ -90,7 +90,7 @@ public static class Program
         method.Invoke(component, values);
     }
 
-    /// <summary>Prints the labels, sprites, inputs, toggles and active states under an object.</summary>
+    /// <summary>Prints the labels, sprites, inputs, toggles, active states and positions under an object.</summary>
     static void Show(Transform t, string indent)
     {
         string text = indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)");
@@ -106,7 +106,7 @@ public static class Program
         if (popup != null) text += " popup=" + popup.value + " [" + string.Join("|", popup.items) + "]";
         var panel = t.GetComponent<UIPanel>();
         if (panel != null) text += " alpha=" + panel.alpha.ToString("0.##");
-        if (t.GetComponent<UnityEngine.Networking.NetworkIdentity>() != null) text += " pos=" + t.position;
+        if (t.GetComponent<UnityEngine.Networking.NetworkIdentity>() != null || t.position != Vector3.zero) text += " pos=" + t.position;
         Console.WriteLine(text);
         foreach (Transform child in t) Show(child, indent + "  ");
     }

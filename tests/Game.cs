@@ -26,7 +26,7 @@ public static class Game
             "/RoomLibrary.asmx\nUDPAddress=127.0.0.1\nRPCAddress=127.0.0.1\n");
     }
 
-    static int FreePort()
+    public static int FreePort()
     {
         var l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
