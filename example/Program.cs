@@ -1,7 +1,8 @@
 // The host's part (what the Unity player does, and no more): builds the scenes as code (Scenes.cs),
 // steps frames, and reads from standard input the lines a user's hands would do.
 // Settings: --prefs FILE (PlayerPrefs), --platform NAME, --config FILE (the game's settings file);
-// `Server` anywhere on the command line starts the room server (NetworkManagerCustom reads it).
+// `Server` anywhere on the command line starts the room server (NetworkManagerCustom reads it): the build then
+// opens with MainGame2D, as a room server's does.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -19,7 +20,7 @@ public static class Program
             if (args[i] == "--config") ConfigurationFile.filePath = args[i + 1];
         }
         Scenes.Register();
-        Application.LoadLevel("Start");
+        Application.LoadLevel(args.Contains("Server") ? "MainGame2D" : "Start");
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
         {
@@ -106,7 +107,7 @@ public static class Program
         if (popup != null) text += " popup=" + popup.value + " [" + string.Join("|", popup.items) + "]";
         var panel = t.GetComponent<UIPanel>();
         if (panel != null) text += " alpha=" + panel.alpha.ToString("0.##");
-        if (t.GetComponent<UnityEngine.Networking.NetworkIdentity>() != null || t.position != Vector3.zero) text += " pos=" + t.position;
+        if (t.GetComponent<UnityEngine.Networking.NetworkIdentity>() != null || t.localPosition != Vector3.zero) text += " pos=" + t.position;
         Console.WriteLine(text);
         foreach (Transform child in t) Show(child, indent + "  ");
     }

@@ -46,9 +46,10 @@ public class ShopTests
     {
         Game.Boot();
         var shop = Shop("Prop");
+        long before = UserProfile.Instance().UseProps = 4000, prop = 4001;
         shop.OpenPropWindow();
-        Assert.Equal("Shop-3", Sprite("MainInterface/Panel-Shop/Prop/Grid/" + UserProfile.Instance().UseProps + "/Sprite-State"));
-        Click("MainInterface/Panel-Shop/Prop/Grid/4001/Sprite-Buy");
+        Assert.Equal("Shop-3", Sprite("MainInterface/Panel-Shop/Prop/Grid/" + before + "/Sprite-State"));
+        Click("MainInterface/Panel-Shop/Prop/Grid/" + prop + "/Sprite-Buy");
         var number = Game.Label("MainInterface/Panel-Shop/BuyProp/Input-Number/Label-Number");
         var price = Game.Label("MainInterface/Panel-Shop/BuyProp/Label-Price");
         shop.BuyPropAdd(number);
@@ -61,16 +62,15 @@ public class ShopTests
         shop.BuyPropToServer();
         Assert.True(Scenes.Find("MainInterface/iterfaceMesssage/inquiryObject").activeSelf);
 
-        Click("MainInterface/Panel-Shop/Prop/Grid/4001/Sprite-Buy");
+        Click("MainInterface/Panel-Shop/Prop/Grid/" + prop + "/Sprite-Buy");
         Scenes.Find("MainInterface/Panel-Shop/BuyProp/Input-Number").GetComponent<UIInput>().value = "5";
         shop.BuyPropUpdate(number);
         shop.BuyPropToServer();
-        Assert.True(Game.Run(5, () => Game.Label("MainInterface/Panel-Shop/Prop/Grid/4001/Label-HaveNumber").text == "拥有：5"));
+        Assert.True(Game.Run(5, () => Game.Label("MainInterface/Panel-Shop/Prop/Grid/" + prop + "/Label-HaveNumber").text == "拥有：5"));
         Assert.Equal(25, UserProfile.Instance().Diamond);
 
-        long before = UserProfile.Instance().UseProps;
-        Click("MainInterface/Panel-Shop/Prop/Grid/4001/Sprite-State");
-        Assert.Equal(4001, UserProfile.Instance().UseProps);
+        Click("MainInterface/Panel-Shop/Prop/Grid/" + prop + "/Sprite-State");
+        Assert.Equal(prop, UserProfile.Instance().UseProps);
         Assert.Equal(5, UserProfile.Instance().PropCount);
         Assert.Equal("Shop-2", Sprite("MainInterface/Panel-Shop/Prop/Grid/" + before + "/Sprite-State"));
         Click("MainInterface/Panel-Shop/Prop/Grid/4004/Button-Message");

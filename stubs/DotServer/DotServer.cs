@@ -511,7 +511,7 @@ namespace DotServer
                 {
                     u.gameTimes++; u.firstTimes += top == 1 ? 1 : 0; u.eatTimes += eat; u.exp += size; u.diamond += diamond;
                     u.maxSize = Math.Max(u.maxSize, size); u.maxEat = Math.Max(u.maxEat, eat); u.lv = 1 + u.exp / 1000;
-                    u.matches.Insert(0, new { face = u.face, nice = u.nick, time = (short)time, top, maxSize = size, eat, life = (short)1, diamond, exp = (long)size });
+                    u.matches.Insert(0, new { face = u.face, nice = u.nick, time = (short)time, top, maxSize = size, eat, life = (short)time, diamond, exp = (long)size });
                     Push(id, 5109, Ok());
                 }
                 body = "<balanceResponse xmlns=\"http://tempuri.org/\"><balanceResult>true</balanceResult></balanceResponse>";

@@ -108,6 +108,7 @@ namespace UnityEngine.Networking
         {
             active = localClientActive = NetworkClient.active = ClientScene.ready = false;
             ClientScene.localPlayers.Clear();
+            ClientScene.serverPlayers.Clear();
             NetworkManager.singleton = null;
         }
 
@@ -132,14 +133,24 @@ namespace UnityEngine.Networking
 
         public static bool Ready(NetworkConnection conn) { ready = true; return true; }
 
+        /// <summary>The players the server holds for this connection; it refuses a controller id already in use.</summary>
+        internal static readonly List<PlayerController> serverPlayers = new List<PlayerController>();
+
         public static bool AddPlayer(short playerControllerId)
         {
+            serverPlayers.RemoveAll(p => p.gameObject.destroyed);
+            if (serverPlayers.Any(p => p.playerControllerId == playerControllerId))
+            {
+                Debug.LogError("AddPlayer: playerControllerId of " + playerControllerId + " already in use.");
+                return false;
+            }
             var go = (GameObject)Object.Instantiate(NetworkManager.singleton.playerPrefab);
             var id = go.GetComponent<NetworkIdentity>() ?? go.AddComponent<NetworkIdentity>();
             id.playerControllerId = playerControllerId;
             id.isLocalPlayer = true;
             NetworkServer.Spawn(go);
             localPlayers.Add(new PlayerController { playerControllerId = playerControllerId, gameObject = go });
+            serverPlayers.Add(localPlayers[localPlayers.Count - 1]);
             foreach (var b in go.GetComponents<NetworkBehaviour>()) b.OnStartLocalPlayer();
             return true;
         }
@@ -149,6 +160,7 @@ namespace UnityEngine.Networking
             var p = localPlayers.FirstOrDefault(c => c.playerControllerId == playerControllerId);
             if (p == null) return false;
             localPlayers.Remove(p);
+            serverPlayers.Remove(p);
             Object.Destroy(p.gameObject);
             return true;
         }
@@ -190,6 +202,7 @@ namespace UnityEngine.Networking
             NetworkServer.active = false;
             ClientScene.ready = false;
             ClientScene.localPlayers.Clear();
+            ClientScene.serverPlayers.Clear();
         }
     }
 

@@ -42,7 +42,13 @@ public class MainGameUI : MonoBehaviour
     {
         userProfile = UserProfile.Instance();
         basicProfile = BasicProfile.Instance();
-        clientManage = GameObject.Find("ClientManage").GetComponent<ClientManage>();
+        GameObject manage = GameObject.Find("ClientManage");
+        if (manage == null)
+        {
+            //房间服务器没有客户端
+            return;
+        }
+        clientManage = manage.GetComponent<ClientManage>();
         clientManage.EventPerfectResurrection += PerfectResurrection;
         clientManage.EventOpenMessage += interfaceMessage.OpenMessageWindow;
     }
