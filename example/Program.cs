@@ -1,5 +1,7 @@
 // The host's part (what the Unity player does, and no more): builds the scenes as code (Scenes.cs),
 // steps frames, and reads from standard input the lines a user's hands would do.
+// `remote ID NICK SIZE DX DY [PATH]` adds another client's ball beside ours (or beside the object at PATH), as the
+// network would deliver it.
 // Settings: --prefs FILE (PlayerPrefs), --platform NAME, --config FILE (the game's settings file);
 // `Server` anywhere on the command line starts the room server (NetworkManagerCustom reads it): the build then
 // opens with MainGame2D, as a room server's does.
@@ -52,6 +54,10 @@ public static class Program
                     Host.Send(joystick, "OnPress", false);
                     Host.Send(joystick, "OnDrag", new Vector2(float.Parse(w[1]), float.Parse(w[2])));
                 }
+                break;
+            case "remote":
+                var near = (w.Length > 6 ? Scenes.Find(w[6]).transform : GameObject.Find("PlayerParent").transform.GetChild(0)).position;
+                Scenes.Remote(long.Parse(w[1]), w[2], int.Parse(w[3]), near + new Vector3(float.Parse(w[4]), float.Parse(w[5]), 0));
                 break;
             case "key":
                 Input.keysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));

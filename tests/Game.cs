@@ -80,6 +80,19 @@ public static class Game
         return GameObject.Find("MainInterface").GetComponent<MainInterface>();
     }
 
+    /// <summary>In a game from the main interface (through the guide the first time); our first ball.</summary>
+    public static PlayerChildSnyc Play()
+    {
+        Main();
+        GameObject.Find("ClientManage").GetComponent<ClientManage>().SelectRoom();
+        if (Application.loadedLevelName == "NewbieGuide") GameObject.Find("NewbieGuide").GetComponent<NewbieGuide>().EndNewbieGuide();
+        if (!Run(10, () => GameObject.Find("PlayerParent") != null && GameObject.Find("PlayerParent").transform.childCount == 1)) throw new TimeoutException("no ball");
+        return GameObject.Find("PlayerParent").transform.GetChild(0).GetComponent<PlayerChildSnyc>();
+    }
+
+    /// <summary>Our balls.</summary>
+    public static PlayerChildSnyc[] Balls() { return GameObject.Find("PlayerParent").GetComponentsInChildren<PlayerChildSnyc>(); }
+
     public static string Message() { return Scenes.Find("MainInterface/iterfaceMesssage/messageLable").GetComponent<UILabel>().text; }
 
     public static UILabel Label(string path) { return Scenes.Find(path).GetComponent<UILabel>(); }

@@ -9,16 +9,6 @@ using Xunit;
 
 public class GameEndTests
 {
-    static ClientManage InGame()
-    {
-        Game.Main();
-        var clientManage = GameObject.Find("ClientManage").GetComponent<ClientManage>();
-        clientManage.SelectRoom();
-        if (Application.loadedLevelName == "NewbieGuide") GameObject.Find("NewbieGuide").GetComponent<NewbieGuide>().EndNewbieGuide();
-        Assert.True(Game.Run(10, () => GameObject.Find("PlayerParent") != null && GameObject.Find("PlayerParent").transform.childCount == 1));
-        return clientManage;
-    }
-
     [Fact]
     public void LeavingEarlySends5118AndTheEndOfTimeBalancesAndPushes5109()
     {
@@ -28,12 +18,13 @@ public class GameEndTests
         try
         {
             Game.Boot();
-            InGame();
+            Game.Play();
             GameObject.Find("MainGameUI").GetComponent<MainGameUI>().LeaveGame();
             Assert.True(Game.Run(5, () => Application.loadedLevelName == "MainInterface"));
             lock (log) Assert.Contains("sendMessage:5118", log);
 
-            var clientManage = InGame();
+            Game.Play();
+            var clientManage = GameObject.Find("ClientManage").GetComponent<ClientManage>();
             Game.Run(1);
             Scenes.Set(GameObject.Find("ServerEvent").GetComponent<ServerEvent>(), "time", 0.5f);
             Assert.True(Game.Run(5, () => clientManage.canGetGrand));
@@ -47,10 +38,10 @@ public class GameEndTests
     [Fact]
     public void TheRoomServerStartsFromItsCommandLineWithTheRoomsConfigAndFood()
     {
+        Game.Boot();
         var start = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Example.exe") +
             " --platform WindowsPlayer --prefs " + Path.GetTempFileName() + " --config " + ConfigurationFile.filePath + " Server")
         { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
-        Game.Boot();
         using (var room = Process.Start(start))
         {
             room.StandardInput.WriteLine("wait 0.1\nshow AddSpawn/Spawn399\nquit");

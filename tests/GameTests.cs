@@ -1,4 +1,6 @@
+using System.Linq;
 using UnityEngine;
+using UnityEngine.Networking;
 using Xunit;
 
 public class GameTests
@@ -22,5 +24,118 @@ public class GameTests
         Game.Fast(1);
         Assert.True(ball.position.y > y + 3);
         Assert.StartsWith("体重:", GameObject.Find("MainGameUI/SizeLable").GetComponent<UILabel>().text);
+    }
+
+    static void Click(string name) { var go = GameObject.Find(name); UIEventListener.Get(go).onClick(go); }
+
+    [Fact]
+    public void LaunchSplitAndTheSplitBallsMergeAgain()
+    {
+        Game.Boot();
+        var ball = Game.Play();
+        ball.CmdSetSize(200);
+        Host.Send(GameObject.Find("Joystick").GetComponent<JoystickManager>(), "OnDrag", new Vector2(1, 0));
+        Click("Button-Launch");
+        Assert.Equal(195, ball.size);
+        Assert.NotNull(GameObject.Find("Launch"));
+        Click("Button-Split");
+        Game.Fast(0.5f);
+        Assert.Equal(2, Game.Balls().Length);
+        Assert.All(Game.Balls(), b => Assert.InRange(b.size, 97, 102));
+        Game.Fast(0.5f);
+        Click("Button-Launch");
+        Host.Send(GameObject.Find("Joystick").GetComponent<JoystickManager>(), "OnPress", false);
+        Assert.True(Game.Run(20, () => Game.Balls().Length == 1));
+        Assert.InRange(Game.Balls()[0].size, 184, 195);
+    }
+
+    [Fact]
+    public void OurBallEatsFoodAndASmallerPlayerButNotAProtectedOne()
+    {
+        Game.Boot();
+        UserProfile.Instance().UseProps = 4000;
+        UserProfile.Instance().PropCount = 3;
+        var ball = Game.Play();
+        ball.CmdSetSize(100);
+        Game.Fast(0.2f);
+        var food = GameObject.Find("AddSpawn").transform.GetChild(0);
+        food.position = ball.transform.position;
+        int size = ball.size;
+        Game.Fast(0.1f);
+        Assert.True(ball.size > size);
+        Assert.NotEqual(ball.transform.position, food.position);
+
+        size = ball.size;
+        var other = Scenes.Remote(20001, "小乙", 20, ball.transform.position).GetComponent<PlayerChildSnyc>();
+        Game.Fast(0.2f);
+        Assert.InRange(ball.size, size + 20, size + 25);
+        Assert.Equal(0, other.size);
+        Assert.Contains("小乙", GameObject.Find("DevourRadioSnyc").GetComponent<DevourRadioSnyc>().radioMessage);
+        Assert.Equal(1, GameObject.Find("PlayerParent").GetComponent<PlayerParentManager>().devourNumber);
+        Assert.Equal(UserProfile.Instance().Nickname, GameObject.Find("20001").GetComponent<PlayerSnycData>().eatName);
+
+        int props = UserProfile.Instance().PropCount;
+        GameObject.Find("MainGameUI").GetComponent<MainGameUI>().UseProp();
+        Assert.True(Game.Run(5, () => UserProfile.Instance().PropCount == props - 1));
+
+        var shielded = Scenes.Remote(20002, "小丙", 20, ball.transform.position + new Vector3(0.1f, 0, 0)).GetComponent<PlayerChildSnyc>();
+        shielded.CmdStartUseProp();
+        Game.Fast(0.5f);
+        Assert.Equal(20, shielded.size);
+        shielded.CmdEndUseProp();
+        Game.Fast(0.5f);
+        Assert.Equal(0, shielded.size);
+    }
+
+    [Fact]
+    public void ThePitfallGrowsVanishesUnderABiggerBallAndComesBack()
+    {
+        Game.Boot();
+        Game.Play();
+        var pitfall = GameObject.Find("Pitfall").GetComponent<PitfallManager>();
+        var launch = (GameObject)Object.Instantiate(NetworkManager.singleton.spawnPrefabs[0], pitfall.transform.position, Quaternion.identity);
+        launch.name = "Launch";
+        launch.GetComponent<PlayerLaunchSync>().targetPoint = launch.GetComponent<PlayerLaunchSync>().VectorToInt(pitfall.transform.position);
+        NetworkServer.Spawn(launch);
+        Game.Fast(0.1f);
+        Assert.Equal(69, pitfall.size);
+        Game.Fast(30);
+        Assert.Equal(79, pitfall.size);
+
+        Scenes.Remote(20001, "大乙", 200, pitfall.transform.position);
+        Game.Fast(0.1f);
+        Assert.Equal(-10000, pitfall.transform.position.x);
+        Game.Fast(5.1f);
+        Assert.InRange(pitfall.transform.position.x, 255, 455);
+        Assert.Equal(64, pitfall.size);
+
+        pitfall.Networksize = 1000;
+        Game.Fast(1);
+        Assert.InRange(pitfall.size, 900, 999);
+    }
+
+    [Fact]
+    public void DeathOpensResurrectionAndPerfectResurrectionCostsDiamonds()
+    {
+        Game.Boot();
+        var ball = Game.Play();
+        ball.CmdSetSize(50);
+        Game.Fast(0.2f);
+        Scenes.Remote(20001, "大乙", 500, ball.transform.position);
+        Assert.True(Game.Run(5, () => Scenes.Find("MainGameUI/resurrectionWindow").activeSelf));
+        var ui = GameObject.Find("MainGameUI").GetComponent<MainGameUI>();
+        ui.Resurrection();
+        Game.Fast(0.2f);
+        Assert.Equal(5, Game.Balls().Single().size);
+
+        for (int i = 0; i < 4; i++)
+        {
+            Scenes.Remote(20002 + i, "大丙", 500, Game.Balls().Single().transform.position);
+            Assert.True(Game.Run(5, () => Game.Balls().Length == 0));
+            ui.SendPerfectResurrection();
+            if (i < 3) Assert.True(Game.Run(5, () => Game.Balls().Length == 1), "resurrection " + i);
+        }
+        Assert.True(Game.Run(5, () => Game.Label("MainGameUI/interfaceMessage/messageLable").text == "星钻不足"));
+        Assert.Empty(Game.Balls());
     }
 }
