@@ -57,7 +57,8 @@ public static class Program
                 break;
             case "remote":
                 var near = (w.Length > 6 ? Scenes.Find(w[6]).transform : GameObject.Find("PlayerParent").transform.GetChild(0)).position;
-                Scenes.Remote(long.Parse(w[1]), w[2], int.Parse(w[3]), near + new Vector3(float.Parse(w[4]), float.Parse(w[5]), 0));
+                var remote = Scenes.Remote(long.Parse(w[1]), w[2], int.Parse(w[3]), near + new Vector3(float.Parse(w[4]), float.Parse(w[5]), 0));
+                Console.WriteLine("remote ball OtherPlayerParent/" + w[1] + "/" + remote.name);
                 break;
             case "key":
                 Input.keysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));

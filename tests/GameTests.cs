@@ -15,7 +15,14 @@ public class GameTests
         Game.Run(0.2f);
         GameObject.Find("ClientManage").GetComponent<ClientManage>().SelectRoom();
         Assert.Equal("NewbieGuide", Application.loadedLevelName);
-        GameObject.Find("NewbieGuide").GetComponent<NewbieGuide>().EndNewbieGuide();
+        var guide = GameObject.Find("NewbieGuide").GetComponent<NewbieGuide>();
+        Host.Send(GameObject.Find("Joystick").GetComponent<JoystickManager>(), "OnDrag", new Vector2(1, 0));
+        Game.Fast(1);
+        Assert.Equal(2, GameObject.Find("Player").transform.position.x, 1);
+        guide.NextStep();
+        guide.NextStep();
+        Assert.True(guide.guide[2].activeSelf && !guide.guide[0].activeSelf);
+        guide.NextStep();
         Assert.True(Game.Run(10, () => GameObject.Find("PlayerParent").transform.childCount == 1));
 
         Transform ball = GameObject.Find("PlayerParent").transform.GetChild(0);
@@ -24,6 +31,24 @@ public class GameTests
         Game.Fast(1);
         Assert.True(ball.position.y > y + 3);
         Assert.StartsWith("体重:", GameObject.Find("MainGameUI/SizeLable").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void FiftySecondsWithoutARoomStopsTheWaitAndGoesBack()
+    {
+        var log = new System.Collections.Generic.List<string>();
+        var output = Debug.output;
+        Debug.output = l => { lock (log) log.Add(l); };
+        try
+        {
+            Game.Boot();
+            Game.Main().PlayTeamGame();
+            Assert.Equal("MainGame2D", Application.loadedLevelName);
+            Game.Fast(51);
+            lock (log) Assert.Contains("sendMessage:5106", log);
+            Assert.Equal("MainInterface", Application.loadedLevelName);
+        }
+        finally { Debug.output = output; }
     }
 
     static void Click(string name) { var go = GameObject.Find(name); UIEventListener.Get(go).onClick(go); }
