@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -113,12 +114,43 @@ public class GameTests
     }
 
     [Fact]
+    public void TeammatesLastBallIsSafeAndProp4001GathersARemotePlayersBalls()
+    {
+        Game.Boot();
+        var main = Game.Main();
+        var captain = Peer.Guest("队长");
+        var team = (Guid)captain.Send(5111, new { }, 5111)["team"];
+        captain.Send(5112, new { user = new[] { long.Parse(UserProfile.Instance().UserID) } });
+        Assert.True(Game.Run(5, () => UserProfile.Instance().TeamId == team));
+        main.AnswerTeamInvite();
+        Game.Run(1);
+        captain.Send(5121, new { });
+        Assert.True(Game.Run(10, () => GameObject.Find("PlayerParent") != null && GameObject.Find("PlayerParent").transform.childCount == 1));
+        var ball = Game.Balls()[0];
+        ball.CmdSetSize(100);
+        Game.Fast(0.2f);
+        var mate = Scenes.Remote(20001, "队友", 20, ball.transform.position, 4000, team).GetComponent<PlayerChildSnyc>();
+        Game.Fast(0.5f);
+        Assert.Equal(20, mate.size);
+
+        var far = ball.transform.position + new Vector3(20, 0, 0);
+        var first = Scenes.Remote(20002, "丙", 30, far, 4001).GetComponent<PlayerChildSnyc>();
+        Game.Fast(0.1f);
+        var second = Scenes.Remote(20002, "丙", 10, far + new Vector3(5, 0, 0), 4001).GetComponent<PlayerChildSnyc>();
+        Game.Fast(0.1f);
+        first.CmdStartUseProp();
+        Game.Fast(0.1f);
+        Assert.Equal(new[] { 40, 0 }, new[] { first.size, second.size });
+        captain.Dispose();
+    }
+
+    [Fact]
     public void ThePitfallGrowsVanishesUnderABiggerBallAndComesBack()
     {
         Game.Boot();
         Game.Play();
         var pitfall = GameObject.Find("Pitfall").GetComponent<PitfallManager>();
-        var launch = (GameObject)Object.Instantiate(NetworkManager.singleton.spawnPrefabs[0], pitfall.transform.position, Quaternion.identity);
+        var launch = (GameObject)UnityEngine.Object.Instantiate(NetworkManager.singleton.spawnPrefabs[0], pitfall.transform.position, Quaternion.identity);
         launch.name = "Launch";
         launch.GetComponent<PlayerLaunchSync>().targetPoint = launch.GetComponent<PlayerLaunchSync>().VectorToInt(pitfall.transform.position);
         NetworkServer.Spawn(launch);
