@@ -88,7 +88,11 @@ public class GameEndTests
             Assert.True(Game.Run(5, () => Game.Label("Settlement/interfaceMessage/messageLable").text == "添加关注成功"));
             Assert.Equal(1, (int)other.Send(1202, new { user = other.id }, 1202)["praise"]);
 
-            settlement.GotoBack();
+            settlement.Again();
+            Assert.Contains(Application.loadedLevelName, new[] { "NewbieGuide", "MainGame2D" });
+            Application.LoadLevel("Settlement");
+            Game.Run(0.2f);
+            Scenes.Find("Settlement").GetComponent<SettlementUI>().GotoBack();
             Assert.True(Game.Run(5, () => Application.loadedLevelName == "MainInterface"));
         }
     }
