@@ -93,6 +93,22 @@ public static class Game
     /// <summary>Our balls.</summary>
     public static PlayerChildSnyc[] Balls() { return GameObject.Find("PlayerParent").GetComponentsInChildren<PlayerChildSnyc>(); }
 
+    static readonly System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
+
+    /// <summary>Runs with the game's log captured, and puts the log's output and the platform back.</summary>
+    public static void Logging(Action run)
+    {
+        var output = Debug.output;
+        var platform = Application.platform;
+        lock (log) log.Clear();
+        Debug.output = s => { lock (log) log.Add(s); };
+        try { run(); }
+        finally { Debug.output = output; Application.platform = platform; }
+    }
+
+    /// <summary>Whether a captured line matches.</summary>
+    public static bool Logged(Func<string, bool> match) { lock (log) return log.Any(match); }
+
     public static string Message() { return Scenes.Find("MainInterface/iterfaceMesssage/messageLable").GetComponent<UILabel>().text; }
 
     public static UILabel Label(string path) { return Scenes.Find(path).GetComponent<UILabel>(); }

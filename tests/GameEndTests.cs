@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -12,27 +11,23 @@ public class GameEndTests
     [Fact]
     public void LeavingEarlySends5118AndTheEndOfTimeBalancesAndPushes5109()
     {
-        var log = new List<string>();
-        var output = UnityEngine.Debug.output;
-        UnityEngine.Debug.output = s => { lock (log) log.Add(s); };
-        try
+        Game.Logging(() =>
         {
             Game.Boot();
             Game.Play();
             GameObject.Find("MainGameUI").GetComponent<MainGameUI>().LeaveGame();
             Assert.True(Game.Run(5, () => Application.loadedLevelName == "MainInterface"));
-            lock (log) Assert.Contains("sendMessage:5118", log);
+            Assert.True(Game.Logged(l => l == "sendMessage:5118"));
 
             Game.Play();
             var clientManage = GameObject.Find("ClientManage").GetComponent<ClientManage>();
             Game.Run(1);
             Scenes.Set(GameObject.Find("ServerEvent").GetComponent<ServerEvent>(), "time", 0.5f);
             Assert.True(Game.Run(5, () => clientManage.canGetGrand));
-            lock (log) Assert.Contains(log, l => l.StartsWith("结算:") && l.EndsWith("True"));
+            Assert.True(Game.Logged(l => l.StartsWith("结算:") && l.EndsWith("True")));
             Game.Fast(5);
             Assert.True(Host.QuitRequested);
-        }
-        finally { UnityEngine.Debug.output = output; }
+        });
     }
 
     [Fact]

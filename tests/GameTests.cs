@@ -37,19 +37,15 @@ public class GameTests
     [Fact]
     public void FiftySecondsWithoutARoomStopsTheWaitAndGoesBack()
     {
-        var log = new System.Collections.Generic.List<string>();
-        var output = Debug.output;
-        Debug.output = l => { lock (log) log.Add(l); };
-        try
+        Game.Logging(() =>
         {
             Game.Boot();
             Game.Main().PlayTeamGame();
             Assert.Equal("MainGame2D", Application.loadedLevelName);
             Game.Fast(51);
-            lock (log) Assert.Contains("sendMessage:5106", log);
+            Assert.True(Game.Logged(l => l == "sendMessage:5106"));
             Assert.Equal("MainInterface", Application.loadedLevelName);
-        }
-        finally { Debug.output = output; }
+        });
     }
 
     static void Click(string name) { var go = GameObject.Find(name); UIEventListener.Get(go).onClick(go); }

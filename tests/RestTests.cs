@@ -1,30 +1,16 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class RestTests
 {
-    static readonly List<string> log = new List<string>();
-
-    /// <summary>Runs with the log captured, and puts the platform back.</summary>
-    static void Logging(Action run)
-    {
-        var output = Debug.output;
-        var platform = Application.platform;
-        lock (log) log.Clear();
-        Debug.output = s => { lock (log) log.Add(s); };
-        try { run(); }
-        finally { Debug.output = output; Application.platform = platform; }
-    }
-
-    static bool Logged(string part) { lock (log) return log.Any(l => l.Contains(part)); }
+    static bool Logged(string part) { return Game.Logged(l => l.Contains(part)); }
 
     [Fact]
     public void AndroidSdkLogsInThroughItsCallbacksAndPaysSharesAndExits()
     {
-        Logging(() =>
+        Game.Logging(() =>
         {
             Game.Boot();
             Application.platform = RuntimePlatform.Android;
@@ -53,7 +39,7 @@ public class RestTests
     [Fact]
     public void OnIosTheUnreachableUpdateHostCountsAsChecked()
     {
-        Logging(() =>
+        Game.Logging(() =>
         {
             Game.Boot();
             Application.platform = RuntimePlatform.IPhonePlayer;
@@ -119,7 +105,7 @@ public class RestTests
         server.Start(Game.FreePort(), 8002, Game.FreePort());
         try
         {
-            Logging(() =>
+            Game.Logging(() =>
             {
                 Game.Boot();
                 Scenes.Register();
@@ -131,7 +117,6 @@ public class RestTests
                 Assert.True(Game.Run(5, () => Logged("Server: Console.ReadLine")));
                 Assert.True(Logged("True"));
                 GameObject.Find("Point").transform.position = new Vector3(2, 0, 0);
-                lock (log) log.Clear();
                 Game.Fast(0.1f);
                 Assert.True(Logged("False"));
             });

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -80,22 +79,18 @@ public class ShopTests
     [Fact]
     public void TheDesktopDiamondButtonPollsAndAReceiptIsRefused()
     {
-        var log = new List<string>();
-        var output = Debug.output;
-        Debug.output = s => { lock (log) log.Add(s); };
-        try
+        Game.Logging(() =>
         {
             Game.Boot();
             var shop = Shop("Dimond");
             shop.OpenBuyDimond("0");
             Game.Fast(10.5f);
-            lock (log) Assert.Contains("sendMessage:1202", log);
+            Assert.True(Game.Logged(l => l == "sendMessage:1202"));
 
             GameObject.Find("ClientManage").GetComponent<ClientManage>().SendSuccess("receipt");
-            Assert.True(Game.Run(5, () => { lock (log) return log.Contains("readBuffStr00186203"); }));
+            Assert.True(Game.Run(5, () => Game.Logged(l => l == "readBuffStr00186203")));
             Game.Run(0.2f);
             Assert.Equal(30, UserProfile.Instance().Diamond);
-        }
-        finally { Debug.output = output; }
+        });
     }
 }

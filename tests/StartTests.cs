@@ -65,20 +65,16 @@ public class ConnectionTests
     [Fact]
     public void HeartbeatEveryTenSecondsAndMaintenanceQuits()
     {
-        var log = new System.Collections.Generic.List<string>();
-        var output = Debug.output;
-        Debug.output = s => { lock (log) log.Add(s); };
-        try
+        Game.Logging(() =>
         {
             Game.Boot();
             Game.Start();
             Assert.True(Game.Run(10, Game.LoggedIn));
             Game.Fast(10);
-            lock (log) Assert.Contains("sendMessage:1000", log);
+            Assert.True(Game.Logged(l => l == "sendMessage:1000"));
             Game.server.Maintenance();
             Assert.True(Game.Run(5, () => Host.QuitRequested));
-        }
-        finally { Debug.output = output; }
+        });
     }
 
     [Fact]
