@@ -129,7 +129,8 @@ public class GameTests
         Game.Fast(0.5f);
         Assert.Equal(20, mate.size);
 
-        var far = ball.transform.position + new Vector3(20, 0, 0);
+        // left of x 100, where the room lets nothing eat, so the sizes stay as sent
+        var far = new Vector3(50, 50, 0);
         var first = Scenes.Remote(20002, "丙", 30, far, 4001).GetComponent<PlayerChildSnyc>();
         Game.Fast(0.1f);
         var second = Scenes.Remote(20002, "丙", 10, far + new Vector3(5, 0, 0), 4001).GetComponent<PlayerChildSnyc>();
