@@ -232,7 +232,9 @@ public class MainInterfaceTests
         var main = Game.Main();
         main.nickName.value = "星星";
         main.SetNickName();
-        Assert.Contains("星星", System.IO.File.ReadAllText(PlayerPrefs.path) + UserProfile.Instance().Nickname);
+        var saved = new GameObject("Saved").AddComponent<UserProfile>();
+        saved.LoadAllData();
+        Assert.Equal("星星", saved.Nickname);
 
         Game.Raw(1103, new { name = UserProfile.Instance().Account, pass = UserProfile.Instance().Password });
         main.SelectRoom();

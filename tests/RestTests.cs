@@ -115,10 +115,10 @@ public class RestTests
                 Game.Fast(0.1f);
                 Assert.Equal(new Vector3(1.5f, 2, 0), GameObject.Find("Other(Clone)").transform.position);
                 Assert.True(Game.Run(5, () => Logged("Server: Console.ReadLine")));
-                Assert.True(Logged("True"));
+                Assert.True(Game.Logged(l => l == "True"));
                 GameObject.Find("Point").transform.position = new Vector3(2, 0, 0);
                 Game.Fast(0.1f);
-                Assert.True(Logged("False"));
+                Assert.True(Game.Logged(l => l == "False"));
             });
         }
         finally { server.Stop(); }

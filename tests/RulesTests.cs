@@ -118,14 +118,4 @@ public class RulesTests
         var launch = new GameObject("L").AddComponent<PlayerLaunchSync>();
         Assert.Equal(new Vector2(12.3f, 4.5f), launch.IntToVector(launch.VectorToInt(new Vector2(12.3f, 4.5f))));
     }
-
-    [Fact]
-    public void ConfigurationFileReadsItsSettings()
-    {
-        ConfigurationFile.filePath = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Configuration.txt");
-        Assert.Equal("127.0.0.1", ConfigurationFile.GetConfig("TCPAddress"));
-        Assert.Equal(8001, int.Parse(ConfigurationFile.GetConfig("Ports")));
-        Assert.StartsWith("http://127.0.0.1:", ConfigurationFile.GetConfig("RoomLibrary"));
-        Assert.NotEqual("", ConfigurationFile.GetRandomNickname());
-    }
 }

@@ -70,6 +70,7 @@ namespace DotServer
         readonly Dictionary<Guid, Team> teams = new Dictionary<Guid, Team>();
         readonly Dictionary<Guid, List<JObject>> results = new Dictionary<Guid, List<JObject>>();
         readonly Dictionary<Guid, HashSet<long>> rooms = new Dictionary<Guid, HashSet<long>>();
+        readonly HashSet<Guid> teamRooms = new HashSet<Guid>();
         long nextId = 10001;
         TcpListener tcp;
         UdpClient udp;
@@ -431,6 +432,7 @@ namespace DotServer
             HashSet<long> players;
             if (!rooms.TryGetValue(rid, out players)) rooms[rid] = players = new HashSet<long>();
             players.Add(user.id);
+            if (isTeam) teamRooms.Add(rid);
             Push(user.id, 5101, new { result = "0", ip = "127.0.0.1", port = RoomPort, RID = rid, team = team, isTeam = isTeam });
         }
 
@@ -480,7 +482,7 @@ namespace DotServer
             catch (Exception) { }
         }
 
-        /// <summary>RoomLibrary: getConfig answers a sys_room; balance stores a player's result and pushes 5109.</summary>
+        /// <summary>RoomLibrary: getConfig answers the sys_room of the RID (1 单人, 2 多人组队); balance stores a player's result and pushes 5109.</summary>
         string Soap(XDocument request)
         {
             XNamespace t = "http://tempuri.org/";
@@ -489,9 +491,11 @@ namespace DotServer
             string body;
             if (call.Name.LocalName == "getConfig")
             {
+                Guid room;
+                bool team = Guid.TryParse(arg("RID"), out room) && teamRooms.Contains(room);
                 body = "<getConfigResponse xmlns=\"http://tempuri.org/\"><getConfigResult xmlns:a=\"http://schemas.datacontract.org/2004/07/DotServer.Model\">" +
                        "<a:f_firstSize>5</a:f_firstSize><a:f_id>1</a:f_id><a:f_mapSize>200,200</a:f_mapSize><a:f_maxRole>16</a:f_maxRole>" +
-                       "<a:f_maxTime>600</a:f_maxTime><a:f_name>单人房间</a:f_name><a:f_type>1</a:f_type><a:f_use>true</a:f_use></getConfigResult></getConfigResponse>";
+                       "<a:f_maxTime>600</a:f_maxTime><a:f_name>" + (team ? "多人组队" : "单人房间") + "</a:f_name><a:f_type>" + (team ? 2 : 1) + "</a:f_type><a:f_use>true</a:f_use></getConfigResult></getConfigResponse>";
             }
             else
             {
