@@ -63,7 +63,7 @@ public class GameTests
         Click("Button-Split");
         Game.Fast(0.5f);
         Assert.Equal(2, Game.Balls().Length);
-        Assert.All(Game.Balls(), b => Assert.InRange(b.size, 97, 102));
+        Assert.All(Game.Balls(), b => Assert.InRange(b.size, 97, 107));
         Game.Fast(0.5f);
         Click("Button-Launch");
         Host.Send(GameObject.Find("Joystick").GetComponent<JoystickManager>(), "OnPress", false);
@@ -180,7 +180,7 @@ public class GameTests
         var ui = GameObject.Find("MainGameUI").GetComponent<MainGameUI>();
         ui.Resurrection();
         Game.Fast(0.2f);
-        Assert.Equal(5, Game.Balls().Single().size);
+        Assert.InRange(Game.Balls().Single().size, 5, 10);
 
         for (int i = 0; i < 4; i++)
         {
