@@ -109,6 +109,9 @@ public static class Game
     /// <summary>Whether a captured line matches.</summary>
     public static bool Logged(Func<string, bool> match) { lock (log) return log.Any(match); }
 
+    /// <summary>How many captured lines match.</summary>
+    public static int Count(Func<string, bool> match) { lock (log) return log.Count(match); }
+
     public static string Message() { return Scenes.Find("MainInterface/iterfaceMesssage/messageLable").GetComponent<UILabel>().text; }
 
     public static UILabel Label(string path) { return Scenes.Find(path).GetComponent<UILabel>(); }

@@ -87,12 +87,18 @@ public class GameTests
         Assert.True(ball.size > size);
         Assert.NotEqual(ball.transform.position, food.position);
 
+        // 体重第一的玩家上榜广播（x 100 以左，不吃也不被吃）
+        var radio = GameObject.Find("DevourRadioSnyc").GetComponent<DevourRadioSnyc>();
+        Scenes.Remote(20003, "大丁", 50, new Vector3(50, 50, 0));
+        Game.Fast(1.1f);
+        Assert.Contains("大丁", radio.radioMessage);
+
         size = ball.size;
         var other = Scenes.Remote(20001, "小乙", 20, ball.transform.position).GetComponent<PlayerChildSnyc>();
         Game.Fast(0.2f);
         Assert.InRange(ball.size, size + 20, size + 25);
         Assert.Equal(0, other.size);
-        Assert.Contains("小乙", GameObject.Find("DevourRadioSnyc").GetComponent<DevourRadioSnyc>().radioMessage);
+        Assert.Contains("小乙", radio.radioMessage);
         Assert.Equal(1, GameObject.Find("PlayerParent").GetComponent<PlayerParentManager>().devourNumber);
         Assert.Equal(UserProfile.Instance().Nickname, GameObject.Find("20001").GetComponent<PlayerSnycData>().eatName);
 

@@ -50,6 +50,18 @@ public class RestTests
             Assert.True(Logged("OpenURL"));
             Assert.True(Game.Run(10, () => Application.loadedLevelName == "LogoAnim"));
         });
+
+        // 版本号不同而Apk相同：也算检查完毕（更新服务器不可达，版本文件在本地）
+        Game.Boot();
+        Game.Start(offline: true);
+        var version = GameObject.Find("UpdateVersion").GetComponent<UpdateVersion>();
+        Game.Run(0.1f);
+        string file = System.IO.Path.GetTempFileName();
+        System.IO.File.WriteAllText(file, "{\"Version\":\"20151010\",\"Apk\":\"20151009\"}");
+        version.StartCoroutine((System.Collections.IEnumerator)typeof(UpdateVersion).GetMethod("GetNewVersionDataIEnumerator",
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(version, new object[] { new Uri(file).AbsoluteUri }));
+        for (int i = 0; i < 3; i++) version.UpdateTheBasicData();
+        Assert.True(Game.Run(5, () => Application.loadedLevelName == "LogoAnim"));
     }
 
     [Fact]
@@ -115,6 +127,8 @@ public class RestTests
                 Game.Fast(0.1f);
                 Assert.Equal(new Vector3(1.5f, 2, 0), GameObject.Find("Other(Clone)").transform.position);
                 Assert.True(Game.Run(5, () => Logged("Server: Console.ReadLine")));
+                Game.Fast(1);
+                Assert.False(Game.Logged(l => l.StartsWith("Server: ") && l != "Server: Console.ReadLine"));
                 Assert.True(Game.Logged(l => l == "True"));
                 GameObject.Find("Point").transform.position = new Vector3(2, 0, 0);
                 Game.Fast(0.1f);

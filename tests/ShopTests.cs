@@ -48,6 +48,7 @@ public class ShopTests
         long before = UserProfile.Instance().UseProps = 4000, prop = 4001;
         shop.OpenPropWindow();
         Assert.Equal("Shop-3", Sprite("MainInterface/Panel-Shop/Prop/Grid/" + before + "/Sprite-State"));
+        Assert.Equal("Shop-1", Sprite("MainInterface/Panel-Shop/Prop/Grid/" + prop + "/Sprite-State"));
         Click("MainInterface/Panel-Shop/Prop/Grid/" + prop + "/Sprite-Buy");
         var number = Game.Label("MainInterface/Panel-Shop/BuyProp/Input-Number/Label-Number");
         var price = Game.Label("MainInterface/Panel-Shop/BuyProp/Label-Price");

@@ -22,6 +22,8 @@ public class StartTests
         Game.Start();
         Assert.True(Game.Run(10, Game.LoggedIn));
         string id = UserProfile.Instance().UserID, session = UserProfile.Instance().Session;
+        UserProfile.Instance().HaveSkin.Add(5001);
+        UserProfile.Instance().SaveAllData();
 
         string prefs = PlayerPrefs.path;
         Game.Boot();
@@ -30,6 +32,7 @@ public class StartTests
         Assert.True(Game.Run(10, Game.LoggedIn));
         Assert.Equal(id, UserProfile.Instance().UserID);
         Assert.NotEqual(session, UserProfile.Instance().Session);
+        Assert.Equal(new[] { 5001 }, UserProfile.Instance().HaveSkin);
     }
 }
 
@@ -80,6 +83,15 @@ public class ConnectionTests
     [Fact]
     public void ARequestWhileDisconnectedReconnectsAndSaysSo()
     {
+        Game.Logging(() =>
+        {
+            Game.Boot();
+            Game.Start(offline: true);
+            Game.Fast(8.9f);
+            Game.Run(1.5f);
+            // 启动时连一次，心跳的那一秒只重连一次
+            Assert.Equal(2, Game.Count(l => l == "服务器连接失败"));
+        });
         Game.Boot();
         Game.Start(offline: true);
         Game.Run(0.5f);

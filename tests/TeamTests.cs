@@ -59,24 +59,34 @@ public class TeamTests
             long me = long.Parse(UserProfile.Instance().UserID);
             first.Send(5111, new { }, 5111);
             second.Send(5111, new { }, 5111);
-            first.Send(5112, new { user = new[] { me } });
-            second.Send(5112, new { user = new[] { me } });
             var message = Game.Label("MainInterface/InviteMessage/Label-Message");
-            for (int i = 0; i < 5; i++) { System.Threading.Thread.Sleep(200); Host.Step(); }
-            var shown = message.text.StartsWith("甲") ? first : second;
-            var next = shown == first ? second : first;
-            Assert.StartsWith(shown.nick, message.text);
             var invite = At("MainInterface/InviteMessage").GetComponent<InviteMessage>();
-            Assert.Single(invite.inviteQueue);
+            first.Send(5112, new { user = new[] { me } });
+            Assert.True(Game.Run(5, () => message.text.StartsWith("甲")));
+            Game.Run(0.2f);
+            second.Send(5112, new { user = new[] { me } });
+            Assert.True(Game.Run(5, () => invite.inviteQueue.Count == 1));
+            Game.Run(0.2f);
+            Assert.StartsWith("甲", message.text);
             invite.NoButton();
-            Assert.StartsWith(next.nick, message.text);
+            Assert.StartsWith("乙", message.text);
+
+            // 队列空时拒绝：收回，再来的邀请再拒绝也收回
+            for (int i = 0; i < 2; i++)
+            {
+                invite.NoButton();
+                Game.Fast(2.1f);
+                Assert.Equal(invite.startPos, invite.transform.localPosition);
+                second.Send(5112, new { user = new[] { me } });
+                Assert.True(Game.Run(5, () => invite.transform.localPosition != invite.startPos));
+            }
 
             invite.OkButton();
             main.AnswerTeamInvite();
-            Assert.True(Game.Run(5, () => Game.Label(Team + "Label-Title").text == next.nick + "的队伍"));
-            Assert.Equal(next.account, Grid().GetChild(1).Find("Label-Account").GetComponent<UILabel>().text);
+            Assert.True(Game.Run(5, () => Game.Label(Team + "Label-Title").text == second.nick + "的队伍"));
+            Assert.Equal(second.account, Grid().GetChild(1).Find("Label-Account").GetComponent<UILabel>().text);
             Assert.False(UserProfile.Instance().IsCaptain);
-            Assert.Equal(me, (long)next.Read(5212)["id"]);
+            Assert.Equal(me, (long)second.Read(5212)["id"]);
         }
     }
 

@@ -39,10 +39,6 @@ public class InviteMessage : MonoBehaviour {
 
 
         }
-        else
-        {
-            startLock = true;
-        }
     }
 
     /// <summary>
@@ -119,6 +115,9 @@ public class InviteMessage : MonoBehaviour {
             transform.localPosition = Vector3.Lerp(transform.localPosition, startPos, time / 2f);
             yield return 0;
         }
+        //收回后才显示下一个邀请
+        startLock = true;
+        endLock = true;
 
 
 

@@ -28,12 +28,14 @@ namespace AsyncClient
         private static Socket clientSocket;
         private static EndPoint epServer;
         private static byte[] receiveData;
+        private static volatile bool receiving; //上一次接收未完成时不再接收
 
         public void Start()
         {
 
             //创建udp套接字  
             clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            receiving = false;
 
             //server endpoint，IP + 端口  
             IPEndPoint ipEndPoint = new IPEndPoint(IPAddress.Parse(ConfigurationFile.GetConfig("UDPAddress")), 8002);
@@ -55,6 +57,10 @@ namespace AsyncClient
             //发送数据到server  
             clientSocket.BeginSendTo(data, 0, data.Length, SocketFlags.None, epServer, new AsyncCallback(SendData), null);
 
+            if (receiving)
+                return;
+            receiving = true;
+
             receiveData = new byte[1024];
 
             //接收服务器反馈信息  
@@ -75,6 +81,7 @@ namespace AsyncClient
             int BytesRead = clientSocket.EndReceive(iar);
 
             Debug.Log("Server: " + Encoding.UTF8.GetString(receiveData, 0, BytesRead));
+            receiving = false;
 
         }
     }

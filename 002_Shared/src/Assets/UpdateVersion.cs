@@ -232,7 +232,7 @@ public class UpdateVersion : MonoBehaviour {
                 yield break;
             }
         }
-        else
+        //出错，或版本不同而Apk相同，都算检查完毕
         {
             item += 1;
 

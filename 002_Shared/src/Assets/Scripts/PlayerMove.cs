@@ -287,6 +287,7 @@ public class PlayerMove : NetworkBehaviour
     {
         if (!isLocalPlayer)
         {
+            orSyncPos = IntToVector(syncPos);
             syncPos = pos;
         }
     }

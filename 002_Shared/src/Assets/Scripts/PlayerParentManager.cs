@@ -187,6 +187,14 @@ public class PlayerParentManager : NetworkBehaviour
         }
     }
 
+    /// <summary>
+    /// 服务器启动后（Awake时还不是服务器）
+    /// </summary>
+    public override void OnStartServer()
+    {
+        devourRadioSnyc = GameObject.Find("DevourRadioSnyc").GetComponent<DevourRadioSnyc>();
+    }
+
     public void StopMerge()
     {
         StopCoroutine("MergeIenumerator");

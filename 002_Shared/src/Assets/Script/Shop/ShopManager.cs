@@ -291,7 +291,7 @@ public class ShopManager : MonoBehaviour {
             }
             else
             {
-                spriteObjet.GetComponent<UISprite>().spriteName = "Shop-2";
+                spriteObjet.GetComponent<UISprite>().spriteName = "Shop-1";
             }
             propGrid.repositionNow = true;
         }
@@ -495,6 +495,11 @@ public class ShopManager : MonoBehaviour {
                 {
                     var label= propTransform.FindChild("Label-HaveNumber").GetComponent<UILabel>();
                     label.text = "拥有：" + basicProfile.propsData[shopBuy.item].count;
+                    var stateSprite = propTransform.FindChild("Sprite-State").GetComponent<UISprite>();
+                    if (stateSprite.spriteName == "Shop-1")
+                    {
+                        stateSprite.spriteName = "Shop-2";
+                    }
                 }
 
                 break;

@@ -169,6 +169,7 @@ public class ClientManage : MonoBehaviour {
         if ((int)heartbeatTime%10 == 0) {
             if(!heartbeatLock) {
                 if(!normalTcpClient.Connected) {
+                    heartbeatLock = true;
                     normalTcpClient.BeginConnect(ipaddress, System.Convert.ToInt32(tcpPort), new AsyncCallback(NormalConnectCallback), normalTcpClient);
                     return;
                 }
@@ -273,7 +274,7 @@ public class ClientManage : MonoBehaviour {
         string[] messArr = readBuffStr.Split('|');
         normalOverflow = messArr[messArr.Length - 1];
         for (int i = 0; i < messArr.Length-1; i++) {
-            normalMessage.Enqueue(messArr[i]);
+            lock (normalMessage) normalMessage.Enqueue(messArr[i]); //读取回调在另一线程
             Debug.Log("readBuffStr" + messArr[i].Substring(0, Math.Min(8, messArr[i].Length)));
         }
         readingStream = null;
@@ -285,7 +286,8 @@ public class ClientManage : MonoBehaviour {
             return;
         }
 
-        string readBuffStr = readBuffQueue.Dequeue();
+        string readBuffStr;
+        lock (readBuffQueue) readBuffStr = readBuffQueue.Dequeue();
         if (string.IsNullOrEmpty(readBuffStr)) {
             return;
         }

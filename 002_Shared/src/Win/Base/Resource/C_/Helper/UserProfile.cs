@@ -670,6 +670,7 @@ public class UserProfile : MonoBehaviour
             this._useProps = Convert.ToInt32(dict["UseProps"]);
             
             string haveSkinJson = (string)dict["HaveSkin"];
+            this._haveSkin = JsonConvert.DeserializeObject<List<int>>(haveSkinJson);
         }
         catch (Exception e)
         {
