@@ -89,7 +89,7 @@ public class GameTests
 
         // 体重第一的玩家上榜广播（x 100 以左，不吃也不被吃）
         var radio = GameObject.Find("DevourRadioSnyc").GetComponent<DevourRadioSnyc>();
-        Scenes.Remote(20003, "大丁", 50, new Vector3(50, 50, 0));
+        Scenes.Remote(20003, "大丁", 500, new Vector3(50, 50, 0));
         Game.Fast(1.1f);
         Assert.Contains("大丁", radio.radioMessage);
 

@@ -45,10 +45,14 @@ public class ShopTests
     {
         Game.Boot();
         var shop = Shop("Prop");
-        long before = UserProfile.Instance().UseProps = 4000, prop = 4001;
+        long before = 4000, prop = 4001, unowned = UserProfile.Instance().UseProps = 4002;
         shop.OpenPropWindow();
-        Assert.Equal("Shop-3", Sprite("MainInterface/Panel-Shop/Prop/Grid/" + before + "/Sprite-State"));
+        Assert.Equal("Shop-3", Sprite("MainInterface/Panel-Shop/Prop/Grid/" + unowned + "/Sprite-State"));
         Assert.Equal("Shop-1", Sprite("MainInterface/Panel-Shop/Prop/Grid/" + prop + "/Sprite-State"));
+        // 从没有过的道具换下来：变回可买
+        Click("MainInterface/Panel-Shop/Prop/Grid/" + before + "/Sprite-State");
+        Assert.Equal("Shop-1", Sprite("MainInterface/Panel-Shop/Prop/Grid/" + unowned + "/Sprite-State"));
+        Assert.Equal("Shop-3", Sprite("MainInterface/Panel-Shop/Prop/Grid/" + before + "/Sprite-State"));
         Click("MainInterface/Panel-Shop/Prop/Grid/" + prop + "/Sprite-Buy");
         var number = Game.Label("MainInterface/Panel-Shop/BuyProp/Input-Number/Label-Number");
         var price = Game.Label("MainInterface/Panel-Shop/BuyProp/Label-Price");

@@ -208,6 +208,10 @@ public class ShopManager : MonoBehaviour {
                                 stateSprite.spriteName = "Shop-2";
                             }
                         }
+                        else
+                        {
+                            stateSprite.spriteName = "Shop-1";
+                        }
                     }
                 }
                 userProfile.UseProps = long.Parse(objet.transform.parent.name);
