@@ -91,13 +91,11 @@ public class ConnectionTests
             Game.Run(1.5f);
             // 启动时连一次，心跳的那一秒只重连一次
             Assert.Equal(2, Game.Count(l => l == "服务器连接失败"));
+
+            Application.LoadLevel("MainInterface");
+            Game.Run(1);
+            GameObject.Find("MainInterface").GetComponent<MainInterface>().GetTopList();
+            Assert.Equal("网络在开小差，请检测您的网络", Scenes.Find("MainInterface/iterfaceMesssage/messageLable").GetComponent<UILabel>().text);
         });
-        Game.Boot();
-        Game.Start(offline: true);
-        Game.Run(0.5f);
-        Application.LoadLevel("MainInterface");
-        Game.Run(1);
-        GameObject.Find("MainInterface").GetComponent<MainInterface>().GetTopList();
-        Assert.Equal("网络在开小差，请检测您的网络", Scenes.Find("MainInterface/iterfaceMesssage/messageLable").GetComponent<UILabel>().text);
     }
 }
