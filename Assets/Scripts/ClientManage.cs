@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DotServer;
 using DotServer.Model;
 using UnityEngine;
 using System.Net.Sockets;
@@ -104,7 +105,7 @@ public class ClientManage : MonoBehaviour {
             tcpPort = int.Parse(ConfigurationFile.GetConfig("Ports"));
 			normalTcpClient = new TcpClient();
 			normalTcpClient.NoDelay = true;
-			normalTcpClient.BeginConnect(ipaddress, System.Convert.ToInt32(tcpPort), new AsyncCallback(NormalConnectCallback), normalTcpClient);
+			normalTcpClient.BeginConnect(ipaddress, tcpPort, new AsyncCallback(NormalConnectCallback), normalTcpClient);
 
     }
 
@@ -170,11 +171,11 @@ public class ClientManage : MonoBehaviour {
             if(!heartbeatLock) {
                 if(!normalTcpClient.Connected) {
                     heartbeatLock = true;
-                    normalTcpClient.BeginConnect(ipaddress, System.Convert.ToInt32(tcpPort), new AsyncCallback(NormalConnectCallback), normalTcpClient);
+                    normalTcpClient.BeginConnect(ipaddress, tcpPort, new AsyncCallback(NormalConnectCallback), normalTcpClient);
                     return;
                 }
 
-                ProtocalPacket send = new ProtocalPacket(0x12, 1000, "CMD1000");
+                ProtocalPacket send = new ProtocalPacket(0x12, CmdType.CMD_USER_LEAP, "CMD1000");
                 TcpSendMessage(send, normalStream);
                 heartbeatLock = true;
             }
@@ -222,7 +223,7 @@ public class ClientManage : MonoBehaviour {
         normalTcpClient.Close();
         normalTcpClient = new TcpClient();
         if (normalStream != null) normalStream.Close();
-        normalTcpClient.BeginConnect(ipaddress, System.Convert.ToInt32(tcpPort), new AsyncCallback(NormalConnectCallback), normalTcpClient);
+        normalTcpClient.BeginConnect(ipaddress, tcpPort, new AsyncCallback(NormalConnectCallback), normalTcpClient);
     }
 
     public bool isStartClient;
@@ -297,11 +298,11 @@ public class ClientManage : MonoBehaviour {
 
         string content = readBuffStr.Substring(8);
         switch (cmd) {
-            case 999:
+            case CmdType.CMD_SYSTEM_CHEAT:
                 //服务器正在维护
                 Application.Quit();
                 break;
-            case 5119:
+            case CmdType.CMD_ROOM_USEPROPS:
                 //使用道具
                 UsePropsCallBack usePropsCall = JsonConvert.DeserializeObject<UsePropsCallBack>(content);
                 if (usePropsCall.result == "0") {
@@ -317,7 +318,7 @@ public class ClientManage : MonoBehaviour {
 
                 }
                 break;
-            case 902:
+            case CmdType.CMD_SYSTEM_DIAMONDPRICE:
                 //还原钻石
                 DimondListCallBack dimondListCall = JsonConvert.DeserializeObject<DimondListCallBack>(content);
                 if(dimondListCall.result == "0") {
@@ -325,7 +326,7 @@ public class ClientManage : MonoBehaviour {
                     if (EventUpdateTheBasicData != null) EventUpdateTheBasicData();
                 }
                 break;
-            case 901:
+            case CmdType.CMD_SYSTEM_SKILL:
                 //还原技能
                 SkillListCallBack skillListCall = JsonConvert.DeserializeObject<SkillListCallBack>(content);
                 if (skillListCall.result == "0") {
@@ -333,7 +334,7 @@ public class ClientManage : MonoBehaviour {
                     if (EventUpdateTheBasicData != null) EventUpdateTheBasicData();
                 }
                 break;
-            case 6201:
+            case CmdType.CMD_SHOP_LIST:
                 //设置商店
                 ShopListCallBack shopListCall = JsonConvert.DeserializeObject<ShopListCallBack>(content);
                 if (shopListCall.result == "0") {
@@ -341,7 +342,7 @@ public class ClientManage : MonoBehaviour {
                     if (EventUpdateTheBasicData != null) EventUpdateTheBasicData();
                 }
                 break;
-            case 6301:
+            case CmdType.CMD_BAG_LIST:
                 //设置背包
                 BagListCallBack bagListCall = JsonConvert.DeserializeObject<BagListCallBack>(content);
                 if (bagListCall.result == "0") {
@@ -349,7 +350,7 @@ public class ClientManage : MonoBehaviour {
                     if (EventUpdateTheBasicData != null) EventUpdateTheBasicData();
                 }
                 break;
-            case 5117:
+            case CmdType.CMD_ROOM_RISEN:
                 //完美复活
                 GeneralCallBack perfectCall = JsonConvert.DeserializeObject<GeneralCallBack>(content);
                 if (perfectCall.result == "0") {
@@ -369,7 +370,7 @@ public class ClientManage : MonoBehaviour {
                     EventOpenMessage("星钻不足");
                 }
                 break;
-            case 5109:
+            case CmdType.CMD_ROOM_RESULTREADY:
                 //当匹配到结果的时候，调用此方法
                 GeneralCallBack leaveRoomCall = JsonConvert.DeserializeObject<GeneralCallBack>(content);
                 if (leaveRoomCall.result == "0")
@@ -377,7 +378,7 @@ public class ClientManage : MonoBehaviour {
                     canGetGrand = true;
                 }
                 break;
-            case 5215:
+            case CmdType.CMD_TEAM_BCOUT:
                 //退出队伍广播
                 OutTeamCallBack outTeamBc = JsonConvert.DeserializeObject<OutTeamCallBack>(content);
                 if (outTeamBc.result == "0")
@@ -385,7 +386,7 @@ public class ClientManage : MonoBehaviour {
                     if (EventQuitTeam != null) EventQuitTeam(outTeamBc.id.ToString());
                 }
                 break;
-            case 5214:
+            case CmdType.CMD_TEAM_BCDISMISS:
                 //队长退队广播
                 OutTeamCallBack captainQuitTeam = JsonConvert.DeserializeObject<OutTeamCallBack>(content);
                 if (captainQuitTeam.result == "0")
@@ -393,7 +394,7 @@ public class ClientManage : MonoBehaviour {
                     if (EventQuitTeam != null) EventQuitTeam(userProfile.UserID);
                 }
                 break;
-            case 5115:
+            case CmdType.CMD_TEAM_OUT:
                 //普通队员自动退队
                 GeneralCallBack outRoomCall = JsonConvert.DeserializeObject<GeneralCallBack>(content);
                 if (outRoomCall.result == "0")
@@ -401,7 +402,7 @@ public class ClientManage : MonoBehaviour {
                     if (EventQuitTeam != null) EventQuitTeam(userProfile.UserID);
                 }
                 break;
-            case 5116:
+            case CmdType.CMD_TEAM_DISMISS:
                 //队长离开队伍
                 GeneralCallBack captainOut = JsonConvert.DeserializeObject<GeneralCallBack>(content);
                 if (captainOut.result == "0")
@@ -409,7 +410,7 @@ public class ClientManage : MonoBehaviour {
                     if (EventQuitTeam != null) EventQuitTeam(userProfile.UserID);
                 }
                 break;
-            case 5121:
+            case CmdType.CMD_ROOM_TEAMJOIN:
                 //玩游戏
                 GeneralCallBack playTeamGameCall = JsonConvert.DeserializeObject<GeneralCallBack>(content);
                 if (playTeamGameCall.result == "0")
@@ -420,7 +421,7 @@ public class ClientManage : MonoBehaviour {
                     waitGamePlay = true;
                 }
                 break;
-            case 5213:
+            case CmdType.CMD_TEAM_BCNICK:
                 //队长昵称修改广播
                 TeamBcnick teamBcnick = JsonConvert.DeserializeObject<TeamBcnick>(content);
                 if (teamBcnick.result == "0")
@@ -428,7 +429,7 @@ public class ClientManage : MonoBehaviour {
                     if (EventSetTeamBcnick != null) EventSetTeamBcnick(teamBcnick);
                 }
                 break;
-            case 5211:
+            case CmdType.CMD_TEAM_BCINVITE:
                 //队伍邀请广播
                 TeamBcinvite teamBcinvite = JsonConvert.DeserializeObject<TeamBcinvite>(content);
                 if (teamBcinvite.result == "0")
@@ -438,7 +439,7 @@ public class ClientManage : MonoBehaviour {
                     if (EventSetTeamBcinvitet != null) EventSetTeamBcinvitet(teamBcinvite.nick);
                 }
                 break;
-            case 5212:
+            case CmdType.CMD_TEAM_BCREQUEST:
                 //队伍答复广播
                 TeamBcrequest teamBcrequest = JsonConvert.DeserializeObject<TeamBcrequest>(content);
                 if (teamBcrequest.request)
@@ -446,17 +447,17 @@ public class ClientManage : MonoBehaviour {
                     if (EventSetTeamBcrequest != null) EventSetTeamBcrequest(teamBcrequest);
                 }
                 break;
-            case 5113:
+            case CmdType.CMD_TEAM_REQUEST:
                 //答复队伍邀请
-                TeamRequestCallBack reuslTeamRequest = JsonConvert.DeserializeObject<TeamRequestCallBack>(content);
-                if (reuslTeamRequest.result == "0")
+                TeamRequestCallBack resultTeamRequest = JsonConvert.DeserializeObject<TeamRequestCallBack>(content);
+                if (resultTeamRequest.result == "0")
                 {
                     userProfile.IsCaptain = false;
                     userProfile.SaveAllData();
-                    if (EventOpenTeamRequest != null) EventOpenTeamRequest(reuslTeamRequest);
+                    if (EventOpenTeamRequest != null) EventOpenTeamRequest(resultTeamRequest);
                 }
                 break;
-            case 2106:
+            case CmdType.CMD_SOCIAL_CANTEAM:
                 //邀请玩家列表
                 UserSocialListCallBack userSocial = JsonConvert.DeserializeObject<UserSocialListCallBack>(content);
                 if (userSocial.result == "0")
@@ -464,7 +465,7 @@ public class ClientManage : MonoBehaviour {
                     if (EventUpdateGroupList != null) EventUpdateGroupList(userSocial);
                 }
                 break;
-            case 5111:
+            case CmdType.CMD_TEAM_CREATE:
                 //创建队伍
                 CreateTeamCallBack createTeamCall = JsonConvert.DeserializeObject<CreateTeamCallBack>(content);
                 if (createTeamCall.result == "0")
@@ -474,11 +475,11 @@ public class ClientManage : MonoBehaviour {
                     if (EventOpenCreateTeamWindow != null) EventOpenCreateTeamWindow();
                 }
                 break;
-            case 5108:
+            case CmdType.CMD_ROOM_USEDIAMOND:
                 //使用钻石的时候调用的接口
                 GeneralCallBack useDiamondCall = JsonConvert.DeserializeObject<GeneralCallBack>(content);
                 break;
-            case 3101:
+            case CmdType.CMD_TOP_LIST:
                 //top榜
                 TopListCallBack topListCallBack = JsonConvert.DeserializeObject<TopListCallBack>(content);
                 if (topListCallBack.result == "0")
@@ -486,7 +487,7 @@ public class ClientManage : MonoBehaviour {
                     EventSetTopList(topListCallBack);
                 }
                 break;
-            case 2101:
+            case CmdType.CMD_SOCIAL_CARE_ADD:
                 //添加关注
                 GeneralCallBack addAttentionIDCall = JsonConvert.DeserializeObject<GeneralCallBack>(content);
                 if (addAttentionIDCall.result == "0")
@@ -498,7 +499,7 @@ public class ClientManage : MonoBehaviour {
                     EventOpenMessage(addAttentionIDCall.msg);
                 }
                 break;
-            case 2104:
+            case CmdType.CMD_SOCIAL_CARE_ADDBYNAME:
                 //添加关注
                 GeneralCallBack addAttentionAccountCall = JsonConvert.DeserializeObject<GeneralCallBack>(content);
                 if (addAttentionAccountCall.result == "0")
@@ -511,7 +512,7 @@ public class ClientManage : MonoBehaviour {
                     EventOpenMessage(addAttentionAccountCall.msg);
                 }
                 break;
-            case 5107:
+            case CmdType.CMD_ROOM_RESULT:
                 //请求套策结果
                 RoomResultCallBack roomResultCall = JsonConvert.DeserializeObject<RoomResultCallBack>(content);
                 Debug.Log(content);
@@ -525,7 +526,7 @@ public class ClientManage : MonoBehaviour {
                     Application.LoadLevel("LoadLevel");
                 }
                 break;
-            case 1203:
+            case CmdType.CMD_ROLE_RACE:
                 //请求他人战绩
                 UserMatchCallBack userMatchCall = JsonConvert.DeserializeObject<UserMatchCallBack>(content);
                 if (userMatchCall.result == "0") {
@@ -534,7 +535,7 @@ public class ClientManage : MonoBehaviour {
                     EventOpenMessage("战报数据有错，需要修改，暂时没有处理");
                 }
                 break;
-            case 1202:
+            case CmdType.CMD_ROLE_INFO:
                 UserInfoCallBack userInfoCall = JsonConvert.DeserializeObject<UserInfoCallBack>(content);
                 if (userInfoCall.result == "0") {
                     if(MainInterfaceState.interfaceState == MainInterfaceState.InterfaceState.Interface) {
@@ -558,13 +559,13 @@ public class ClientManage : MonoBehaviour {
                     EventOpenMessage("读取用户信息错误");
                 }
                 break;
-            case 2103:
+            case CmdType.CMD_SOCIAL_LIST:
                 UserSocialListCallBack userList = JsonConvert.DeserializeObject<UserSocialListCallBack>(content);
                 if (userList.result == "0") {
                     EventSetSocialListInfo(userList);
                 }
                 break;
-            case 1206:
+            case CmdType.CMD_ROLE_EDIT:
                 UserEditCallBack userEditCall = JsonConvert.DeserializeObject<UserEditCallBack>(content);
                 if (userEditCall.result == "0") {
                     userProfile.Password = userEditCall.pass;
@@ -576,7 +577,7 @@ public class ClientManage : MonoBehaviour {
                     EventSetAccountInfo();
                 }
                 break;
-            case 1103:
+            case CmdType.CMD_USER_LOGIN:
                 //登录返回
                 UserLoginCallBack userLoginCall = JsonConvert.DeserializeObject<UserLoginCallBack>(content);
                 if (userLoginCall.result == "0") {
@@ -592,7 +593,7 @@ public class ClientManage : MonoBehaviour {
                     GetBagList();
                 }
                 break;
-            case 1102:
+            case CmdType.CMD_USER_BIND:
                 UserBindCallBack userBindCall = JsonConvert.DeserializeObject<UserBindCallBack>(content);
 
                 if (userBindCall.result == "0") {
@@ -610,7 +611,7 @@ public class ClientManage : MonoBehaviour {
                     if (EventOpenMessage != null) EventOpenMessage(accountBind.msg);
                 }
                 break;
-            case 1101:
+            case CmdType.CMD_USER_FAST:
                 NetServer.Model.ReturnFastRegister bindRegisterCallBack = JsonConvert.DeserializeObject<NetServer.Model.ReturnFastRegister>(content);
                 if(bindRegisterCallBack.result == "0") {
                     userProfile.AlreadyRegistered = true;
@@ -636,7 +637,7 @@ public class ClientManage : MonoBehaviour {
                     OnUserLogin();
                 }
                 break;
-            case 5101:
+            case CmdType.CMD_ROOM_JOIN:
                 //选择房间返回
                 RoomJoinReturn roomJoinCall = JsonConvert.DeserializeObject<RoomJoinReturn>(content);
                 canGetGrand = false;
@@ -697,7 +698,7 @@ public class ClientManage : MonoBehaviour {
         fastRegister.operatorId = "Wei";
         fastRegister.osType = 1;
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 1101, Newtonsoft.Json.JsonConvert.SerializeObject(fastRegister));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_USER_FAST, Newtonsoft.Json.JsonConvert.SerializeObject(fastRegister));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -734,7 +735,7 @@ public class ClientManage : MonoBehaviour {
 		userInfoCall.session = new System.Guid(userProfile.Session);
 		userInfoCall.user = otherId;
         Debug.Log(otherId);
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 1202, Newtonsoft.Json.JsonConvert.SerializeObject(userInfoCall));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_ROLE_INFO, Newtonsoft.Json.JsonConvert.SerializeObject(userInfoCall));
         TcpSendMessage(protocalPacket, normalStream);
 	}
 
@@ -749,7 +750,7 @@ public class ClientManage : MonoBehaviour {
         roomSelect.session = new System.Guid(userProfile.Session);         /* Session */
         roomSelect.type = 1;                /* 1：单人-默认传 		2：多人组队 */
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 5101, Newtonsoft.Json.JsonConvert.SerializeObject(roomSelect));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_ROOM_JOIN, Newtonsoft.Json.JsonConvert.SerializeObject(roomSelect));
         TcpSendMessage(protocalPacket, normalStream);
         PlayerPrefs.SetString("loadLableText", "正在匹配游戏");
         PlayerPrefs.SetString("loadedLevelName", "MainGame2D");
@@ -773,7 +774,7 @@ public class ClientManage : MonoBehaviour {
         userLogin.operatorId = "Wei";
         userLogin.osType = 1;
         userLogin.pass = userProfile.Password;
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 1103, Newtonsoft.Json.JsonConvert.SerializeObject(userLogin));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_USER_LOGIN, Newtonsoft.Json.JsonConvert.SerializeObject(userLogin));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -783,7 +784,7 @@ public class ClientManage : MonoBehaviour {
             return;
         }
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 1102, Newtonsoft.Json.JsonConvert.SerializeObject(userBind));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_USER_BIND, Newtonsoft.Json.JsonConvert.SerializeObject(userBind));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -793,7 +794,7 @@ public class ClientManage : MonoBehaviour {
             return;
         }
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 1206, Newtonsoft.Json.JsonConvert.SerializeObject(accountEdit));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_ROLE_EDIT, Newtonsoft.Json.JsonConvert.SerializeObject(accountEdit));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -808,11 +809,11 @@ public class ClientManage : MonoBehaviour {
         userSocialList.skip = skip;
         userSocialList.type = type;
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 2103, Newtonsoft.Json.JsonConvert.SerializeObject(userSocialList));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_SOCIAL_LIST, Newtonsoft.Json.JsonConvert.SerializeObject(userSocialList));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
-    public void SendUserMathch(long otherId,int sk) {
+    public void SendUserMathch(long otherId,int skip) {
         if (!normalTcpClient.Connected) {
             ReconnectTheServer();
             return;
@@ -821,8 +822,8 @@ public class ClientManage : MonoBehaviour {
         userMatch.id = long.Parse(userProfile.UserID);
         userMatch.session = new System.Guid(userProfile.Session);
         userMatch.user = otherId;
-		userMatch.skip = sk;
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 1203, Newtonsoft.Json.JsonConvert.SerializeObject(userMatch));
+		userMatch.skip = skip;
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_ROLE_RACE, Newtonsoft.Json.JsonConvert.SerializeObject(userMatch));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -836,7 +837,7 @@ public class ClientManage : MonoBehaviour {
 		userInfoCall.session = new System.Guid(userProfile.Session);
 		userInfoCall.user = user;
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 2105, Newtonsoft.Json.JsonConvert.SerializeObject(userInfoCall));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_SOCIAL_PRAISE_ADD, Newtonsoft.Json.JsonConvert.SerializeObject(userInfoCall));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -855,7 +856,7 @@ public class ClientManage : MonoBehaviour {
         userNick.session = new System.Guid(userProfile.Session);
         userNick.nick = userProfile.Nickname;
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 1204, Newtonsoft.Json.JsonConvert.SerializeObject(userNick));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_ROLE_NICK, Newtonsoft.Json.JsonConvert.SerializeObject(userNick));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -872,7 +873,7 @@ public class ClientManage : MonoBehaviour {
             userInfoCall.session = new System.Guid(userProfile.Session);
             userInfoCall.user = long.Parse(IDOrAccount);
 
-            ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 2101, Newtonsoft.Json.JsonConvert.SerializeObject(userInfoCall));
+            ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_SOCIAL_CARE_ADD, Newtonsoft.Json.JsonConvert.SerializeObject(userInfoCall));
             TcpSendMessage(protocalPacket, normalStream);
         }
         else {
@@ -881,7 +882,7 @@ public class ClientManage : MonoBehaviour {
             userInfoCall.session = new System.Guid(userProfile.Session);
             userInfoCall.name = IDOrAccount;
 
-            ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 2104, Newtonsoft.Json.JsonConvert.SerializeObject(userInfoCall));
+            ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_SOCIAL_CARE_ADDBYNAME, Newtonsoft.Json.JsonConvert.SerializeObject(userInfoCall));
             TcpSendMessage(protocalPacket, normalStream);
         }
     }
@@ -892,7 +893,7 @@ public class ClientManage : MonoBehaviour {
             return;
         }
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 3101, Newtonsoft.Json.JsonConvert.SerializeObject(toplist));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_TOP_LIST, Newtonsoft.Json.JsonConvert.SerializeObject(toplist));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -907,7 +908,7 @@ public class ClientManage : MonoBehaviour {
         roomResult.RID = new Guid(userProfile.RID);          /* 房间ID */
         roomResult.skip = skip;
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 5107, Newtonsoft.Json.JsonConvert.SerializeObject(roomResult));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_ROOM_RESULT, Newtonsoft.Json.JsonConvert.SerializeObject(roomResult));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -923,7 +924,7 @@ public class ClientManage : MonoBehaviour {
         useDiamond.reason = reason;            /* 使用钻石原因  */
         useDiamond.num = num;		          /* 钻石使用数量 */
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 5108, Newtonsoft.Json.JsonConvert.SerializeObject(useDiamond));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_ROOM_USEDIAMOND, Newtonsoft.Json.JsonConvert.SerializeObject(useDiamond));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -937,7 +938,7 @@ public class ClientManage : MonoBehaviour {
 		simpleReceive.id = long.Parse(userProfile.UserID);     
 		simpleReceive.session = new System.Guid(userProfile.Session);      
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 5111, Newtonsoft.Json.JsonConvert.SerializeObject(simpleReceive));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_TEAM_CREATE, Newtonsoft.Json.JsonConvert.SerializeObject(simpleReceive));
         TcpSendMessage(protocalPacket, normalStream);
     }
     /// <summary>
@@ -955,7 +956,7 @@ public class ClientManage : MonoBehaviour {
         userSocialList.type = 0;
         userSocialList.skip = skip;
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 2106, Newtonsoft.Json.JsonConvert.SerializeObject(userSocialList));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_SOCIAL_CANTEAM, Newtonsoft.Json.JsonConvert.SerializeObject(userSocialList));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -972,7 +973,7 @@ public class ClientManage : MonoBehaviour {
         simpleReceive.id = long.Parse(userProfile.UserID);
         simpleReceive.session = new System.Guid(userProfile.Session);
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 5106, Newtonsoft.Json.JsonConvert.SerializeObject(simpleReceive));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_ROOM_STOPWAIT, Newtonsoft.Json.JsonConvert.SerializeObject(simpleReceive));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -986,7 +987,7 @@ public class ClientManage : MonoBehaviour {
             return;
         }
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 5112, Newtonsoft.Json.JsonConvert.SerializeObject(teamInvite));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_TEAM_INVITE, Newtonsoft.Json.JsonConvert.SerializeObject(teamInvite));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -1002,7 +1003,7 @@ public class ClientManage : MonoBehaviour {
         teamRequest.request = true;
         teamRequest.team = userProfile.TeamId;
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 5113, Newtonsoft.Json.JsonConvert.SerializeObject(teamRequest));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_TEAM_REQUEST, Newtonsoft.Json.JsonConvert.SerializeObject(teamRequest));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -1016,7 +1017,7 @@ public class ClientManage : MonoBehaviour {
             return;
         }
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 5114, Newtonsoft.Json.JsonConvert.SerializeObject(userNickInTeam));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_TEAM_NICK, Newtonsoft.Json.JsonConvert.SerializeObject(userNickInTeam));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -1026,7 +1027,7 @@ public class ClientManage : MonoBehaviour {
             return;
         }
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 1201, Newtonsoft.Json.JsonConvert.SerializeObject(userFace));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_ROLE_FACE, Newtonsoft.Json.JsonConvert.SerializeObject(userFace));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -1040,7 +1041,7 @@ public class ClientManage : MonoBehaviour {
         simpleReceive.id = long.Parse(userProfile.UserID);
         simpleReceive.session = new System.Guid(userProfile.Session);
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 5121, Newtonsoft.Json.JsonConvert.SerializeObject(simpleReceive));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_ROOM_TEAMJOIN, Newtonsoft.Json.JsonConvert.SerializeObject(simpleReceive));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -1060,10 +1061,10 @@ public class ClientManage : MonoBehaviour {
 
         if (isCaptain)
         {
-            ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 5116, Newtonsoft.Json.JsonConvert.SerializeObject(userOutTeam));
+            ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_TEAM_DISMISS, Newtonsoft.Json.JsonConvert.SerializeObject(userOutTeam));
             TcpSendMessage(protocalPacket, normalStream);
         } else {
-            ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 5115, Newtonsoft.Json.JsonConvert.SerializeObject(userOutTeam));
+            ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_TEAM_OUT, Newtonsoft.Json.JsonConvert.SerializeObject(userOutTeam));
             TcpSendMessage(protocalPacket, normalStream);
         }
     }
@@ -1081,7 +1082,7 @@ public class ClientManage : MonoBehaviour {
         roomLeave.RID = new System.Guid(userProfile.RID);           /* 房间UID */
 
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 5118, Newtonsoft.Json.JsonConvert.SerializeObject(roomLeave));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_ROOM_LEAVE, Newtonsoft.Json.JsonConvert.SerializeObject(roomLeave));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -1116,7 +1117,7 @@ public class ClientManage : MonoBehaviour {
         roomRisen.session = new Guid(userProfile.Session);         /* Session */
         roomRisen.size = size;     /* 体量 */
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 5117, Newtonsoft.Json.JsonConvert.SerializeObject(roomRisen));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_ROOM_RISEN, Newtonsoft.Json.JsonConvert.SerializeObject(roomRisen));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -1130,7 +1131,7 @@ public class ClientManage : MonoBehaviour {
         bagList.id = long.Parse(userProfile.UserID);            /* 玩家ID  */
         bagList.session = new Guid(userProfile.Session);        /* Session */
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 6301, Newtonsoft.Json.JsonConvert.SerializeObject(bagList));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_BAG_LIST, Newtonsoft.Json.JsonConvert.SerializeObject(bagList));
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -1139,7 +1140,7 @@ public class ClientManage : MonoBehaviour {
             ReconnectTheServer();
             return;
         }
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 6201, "{}");
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_SHOP_LIST, "{}");
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -1148,7 +1149,7 @@ public class ClientManage : MonoBehaviour {
             ReconnectTheServer();
             return;
         }
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 901, "{}");
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_SYSTEM_SKILL, "{}");
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -1157,7 +1158,7 @@ public class ClientManage : MonoBehaviour {
             ReconnectTheServer();
             return;
         }
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 902, "{}");
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_SYSTEM_DIAMONDPRICE, "{}");
         TcpSendMessage(protocalPacket, normalStream);
     }
 
@@ -1175,7 +1176,7 @@ public class ClientManage : MonoBehaviour {
         useProps.session = new System.Guid(userProfile.Session);         /* Session */
         useProps.item = (short)userProfile.UseProps;            /* 道具id */
 
-        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, 5119, Newtonsoft.Json.JsonConvert.SerializeObject(useProps));
+        ProtocalPacket protocalPacket = new ProtocalPacket(0x12, CmdType.CMD_ROOM_USEPROPS, Newtonsoft.Json.JsonConvert.SerializeObject(useProps));
         TcpSendMessage(protocalPacket, normalStream);
     }
     /// <summary>
@@ -1202,7 +1203,7 @@ public class ClientManage : MonoBehaviour {
         normalTcpClient.Close();
         normalTcpClient = new TcpClient();
         if (normalStream != null) normalStream.Close();
-        normalTcpClient.BeginConnect(ipaddress, System.Convert.ToInt32(tcpPort), new AsyncCallback(NormalConnectCallback), normalTcpClient);
+        normalTcpClient.BeginConnect(ipaddress, tcpPort, new AsyncCallback(NormalConnectCallback), normalTcpClient);
         EventOpenMessage("网络在开小差，请检测您的网络");
     }
 

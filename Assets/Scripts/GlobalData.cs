@@ -27,7 +27,7 @@ public class GlobalData : MonoBehaviour
     /// <summary>
     /// 随机获取道具
     /// </summary>
-    public static int GetRanmProp()
+    public static int GetRandomProp()
     {
         int[] prop = {4000,4001,4004};
         return prop[(int)(UnityEngine.Random.value * 3)];
@@ -78,15 +78,12 @@ public class GlobalData : MonoBehaviour
     /// </summary>
     public static Vector3 GetRandomPos()
     {
-        Vector3 vect = Vector3.zero;
-        vect = new Vector3(UnityEngine.Random.value * 200.0f + 255.0f, UnityEngine.Random.value * 200.0f, 0.0f);
-        return vect;
+        return new Vector3(UnityEngine.Random.value * 200.0f + 255.0f, UnityEngine.Random.value * 200.0f, 0.0f);
     }
 
     public static Color GetRandomColor()
     {
-        Color c = new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value,1.0f);
-        return c;
+        return new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value,1.0f);
     }
 
     /// <summary>
@@ -104,10 +101,9 @@ public class GlobalData : MonoBehaviour
         ulong ton = (ulong)(quantum / Mathf.Pow(10, 9));
         ulong kilogram = (ulong)(quantum / Mathf.Pow(10, 6)) % 1000;
         ulong g = (ulong)(quantum / Mathf.Pow(10, 3)) % 1000;
-        ulong ug = (ulong)quantum % 1000;
+        ulong ug = quantum % 1000;
 
-        string quantumStr = "";
-        quantumStr = ton == 0 ? string.Empty : ton.ToString() + "吨";
+        string quantumStr = ton == 0 ? string.Empty : ton.ToString() + "吨";
         if (quantumStr == string.Empty)
         {
             quantumStr += kilogram == 0 ? string.Empty : kilogram + "千克";

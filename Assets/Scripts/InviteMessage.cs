@@ -81,17 +81,17 @@ public class InviteMessage : MonoBehaviour {
     void UpdateInvite()
     {
 
-        InviteData date = inviteQueue.Dequeue();
-        messageLable.text = date.nickName + Environment.NewLine + "邀请您加入队伍";
-        teamLabel.text = date.teamID.ToString();
+        InviteData data = inviteQueue.Dequeue();
+        messageLable.text = data.nickName + Environment.NewLine + "邀请您加入队伍";
+        teamLabel.text = data.teamID.ToString();
 
     }
 
      IEnumerator StartMoveIEnumerator()
     {
-        InviteData date = inviteQueue.Dequeue();
-        messageLable.text = date.nickName + Environment.NewLine + "邀请您加入队伍";
-        teamLabel.text = date.teamID.ToString();
+        InviteData data = inviteQueue.Dequeue();
+        messageLable.text = data.nickName + Environment.NewLine + "邀请您加入队伍";
+        teamLabel.text = data.teamID.ToString();
 
         float time = 0;
         while(time<2)

@@ -246,8 +246,8 @@ public class MainInterface : MonoBehaviour
         {
             foreach (Transform item in teamFatherTransform)
             {
-                UILabel TeamId = item.FindChild("Label-Id").GetComponent<UILabel>();
-                if (TeamId.text == id)
+                UILabel teamId = item.FindChild("Label-Id").GetComponent<UILabel>();
+                if (teamId.text == id)
                 {
                     NGUITools.Destroy(item.gameObject);
                     break;
@@ -407,7 +407,7 @@ public class MainInterface : MonoBehaviour
 
         GameObject teamOtherItems = NGUITools.AddChild(teamGrid.gameObject, teamOtherPrefabs);
 
-        teamOtherItems.name = (teamOtherItems.transform.childCount).ToString();
+        teamOtherItems.name = teamOtherItems.transform.childCount.ToString();
 
         UILabel teamOtherAcc = teamOtherItems.transform.FindChild("Label-Account").GetComponent<UILabel>();
         teamOtherAcc.text = teamBcrequest.account;
@@ -417,10 +417,10 @@ public class MainInterface : MonoBehaviour
             switch (item.transform.name)
             {
                 case "Sprite-HeadFace":
-                    item.spriteName = (teamBcrequest.face).ToString();
+                    item.spriteName = teamBcrequest.face.ToString();
                     break;
                 case "Sprite-Gender":
-                    item.spriteName = (teamBcrequest.sex).ToString();
+                    item.spriteName = teamBcrequest.sex.ToString();
                     break;
             }
         }
@@ -470,25 +470,25 @@ public class MainInterface : MonoBehaviour
         UIEventListener.Get(teamItem.transform.FindChild("NickName").FindChild("Button-RandomNick").gameObject).onClick +=
     (gameObject) => GetTeamBcnick(gameObject);
 
-        UILabel teamID = teamItem.transform.FindChild("Label-Account").GetComponent<UILabel>();
-        teamID.text = userProfile.Account;
+        UILabel teamAccount = teamItem.transform.FindChild("Label-Account").GetComponent<UILabel>();
+        teamAccount.text = userProfile.Account;
         UISprite[] infoSprites = teamItem.transform.GetComponentsInChildren<UISprite>();
         foreach (UISprite item in infoSprites)
         {
             switch (item.transform.name)
             {
                 case "Sprite-HeadFace":
-                    item.spriteName = (userProfile.HeadPortrait).ToString();
+                    item.spriteName = userProfile.HeadPortrait.ToString();
                     break;
                 case "Sprite-Gender":
-                    item.spriteName = (userProfile.Gender).ToString();
+                    item.spriteName = userProfile.Gender.ToString();
                     break;
             }
         }
 
 
-        UIInput teamNn = teamItem.transform.FindChild("NickName").FindChild("Input-NickName").GetComponent<UIInput>();
-        teamNn.value = userProfile.Nickname;
+        UIInput teamNick = teamItem.transform.FindChild("NickName").FindChild("Input-NickName").GetComponent<UIInput>();
+        teamNick.value = userProfile.Nickname;
         teamItem.transform.FindChild("Label-Id").GetComponent<UILabel>().text = userProfile.UserID;
 
         teamGrid.repositionNow = true;
@@ -498,8 +498,8 @@ public class MainInterface : MonoBehaviour
         {
             GameObject obj = NGUITools.AddChild(teamGrid.gameObject, teamItem);
             obj.name = "Item" + teamGrid.transform.childCount;
-            UILabel nickName = obj.transform.FindChild("Label-Account").GetComponent<UILabel>();
-            nickName.text = teamRequestCallBack.users[i].account;
+            UILabel otherAccount = obj.transform.FindChild("Label-Account").GetComponent<UILabel>();
+            otherAccount.text = teamRequestCallBack.users[i].account;
 
             UISprite[] sprites = obj.transform.GetComponentsInChildren<UISprite>();
 
@@ -517,8 +517,8 @@ public class MainInterface : MonoBehaviour
                         break;
                 }
             }
-            UILabel otherNickNmae = obj.transform.FindChild("Label-NickName").GetComponent<UILabel>();
-            otherNickNmae.text = teamRequestCallBack.users[i].nick;
+            UILabel otherNickName = obj.transform.FindChild("Label-NickName").GetComponent<UILabel>();
+            otherNickName.text = teamRequestCallBack.users[i].nick;
 
 
             obj.transform.FindChild("Label-Id").GetComponent<UILabel>().text = teamRequestCallBack.users[i].id.ToString();
@@ -542,13 +542,13 @@ public class MainInterface : MonoBehaviour
             return;
         }
 
-        GameObject scollItem = (GameObject)Resources.Load("Scroll View Item/Item Select Friend");
+        GameObject scrollItem = (GameObject)Resources.Load("Scroll View Item/Item Select Friend");
 
         invitationSkip = socialList.skip;
 
         for (int i = 0; i < socialList.list.Count; i++)
         {
-            GameObject item = NGUITools.AddChild(invitationGrid.gameObject, scollItem);
+            GameObject item = NGUITools.AddChild(invitationGrid.gameObject, scrollItem);
 
             UIEventListener.Get(item).onClick += (gameObject) =>
            {
@@ -611,18 +611,18 @@ public class MainInterface : MonoBehaviour
         UIEventListener.Get(teamItem.transform.FindChild("NickName").FindChild("Button-RandomNick").gameObject).onClick +=
     (gameObject) => GetTeamBcnick(gameObject);
 
-        UILabel teamID = teamItem.transform.FindChild("Label-Account").GetComponent<UILabel>();
-        teamID.text = userProfile.Account;
+        UILabel teamAccount = teamItem.transform.FindChild("Label-Account").GetComponent<UILabel>();
+        teamAccount.text = userProfile.Account;
         UISprite[] infoSprites = teamItem.transform.GetComponentsInChildren<UISprite>();
         foreach (UISprite item in infoSprites)
         {
             switch (item.transform.name)
             {
                 case "Sprite-HeadFace":
-                    item.spriteName = (userProfile.HeadPortrait).ToString();
+                    item.spriteName = userProfile.HeadPortrait.ToString();
                     break;
                 case "Sprite-Gender":
-                    item.spriteName = (userProfile.Gender).ToString();
+                    item.spriteName = userProfile.Gender.ToString();
                     break;
             }
         }
@@ -763,13 +763,13 @@ public class MainInterface : MonoBehaviour
             return;
         }
 
-        GameObject scollItem = (GameObject)Resources.Load("Scroll View Item/Item Top");
+        GameObject scrollItem = (GameObject)Resources.Load("Scroll View Item/Item Top");
 
         topListSkip = topList.skip;
 
         for (int i = 0; i < topList.list.Count; i++)
         {
-            GameObject item = NGUITools.AddChild(topListGrid.gameObject, scollItem);
+            GameObject item = NGUITools.AddChild(topListGrid.gameObject, scrollItem);
 
             UIEventListener.Get(item).onClick += (gameObject) =>
             {
@@ -791,7 +791,7 @@ public class MainInterface : MonoBehaviour
                         break;
                     case "Label-NickName":
                         {
-                            lable.text = topList.list[i].nick.ToString();
+                            lable.text = topList.list[i].nick;
                         }
                         break;
                     case "Label-LatelyAdd":
@@ -934,7 +934,7 @@ public class MainInterface : MonoBehaviour
 
         GameObject matchItem = (GameObject)Resources.Load("Scroll View Item/Item User Match");
 
-        UIGrid userGrid = new UIGrid();
+        UIGrid userGrid;
 
         if (MainInterfaceState.interfaceState == MainInterfaceState.InterfaceState.Interface)
         {
@@ -1165,8 +1165,7 @@ public class MainInterface : MonoBehaviour
                         break;
                     case "Sprite-HeadPortrait":
                         UISprite portraitSprite = child.GetComponent<UISprite>();
-                        int num = socialList.list[index].face;
-                        portraitSprite.spriteName = num.ToString();
+                        portraitSprite.spriteName = socialList.list[index].face.ToString();
                         break;
                     case "Sprite-Gender":
                         child.GetComponent<UISprite>().spriteName = "Gender" + socialList.list[index].sex;
@@ -1744,10 +1743,10 @@ public class MainInterface : MonoBehaviour
         UISprite headPortrait = headPGTransform.FindChild("Sprite").GetComponent<UISprite>();
         headPortrait.spriteName = userProfile.HeadPortrait.ToString();
 
-        UIToggle ToggleShowArea = headPGTransform.FindChild("Toggle").GetComponent<UIToggle>();
-        ToggleShowArea.value = userProfile.ShowArea;
+        UIToggle toggleShowArea = headPGTransform.FindChild("Toggle").GetComponent<UIToggle>();
+        toggleShowArea.value = userProfile.ShowArea;
 
-        if (ToggleShowArea.value)
+        if (toggleShowArea.value)
         {
             headPGTransform.FindChild("Flag").FindChild("Label").GetComponent<UILabel>().text = "深圳";
             headPGTransform.FindChild("Flag").FindChild("Sprite").GetComponent<UISprite>().enabled = true;
@@ -1758,20 +1757,20 @@ public class MainInterface : MonoBehaviour
             headPGTransform.FindChild("Flag").FindChild("Sprite").GetComponent<UISprite>().enabled = false;
         }
 
-        Transform currentCccountTransform = accountTransform.FindChild("CurrentCccount");
+        Transform currentAccountTransform = accountTransform.FindChild("CurrentCccount");
 
-        if (currentCccountTransform != null)
+        if (currentAccountTransform != null)
         {
-            UIPopupList currentCccount = currentCccountTransform.FindChild("Popup List").GetComponent<UIPopupList>();
+            UIPopupList currentAccount = currentAccountTransform.FindChild("Popup List").GetComponent<UIPopupList>();
 
-            currentCccount.Clear();
+            currentAccount.Clear();
             string[] accountList = userProfile.AccountList.Split('|');
             foreach (var item in accountList)
             {
-                currentCccount.AddItem(item);
+                currentAccount.AddItem(item);
             }
 
-            currentCccount.value = userProfile.Account;
+            currentAccount.value = userProfile.Account;
         }
     }
     #endregion
@@ -1794,11 +1793,11 @@ public class MainInterface : MonoBehaviour
 
     }
 
-    bool openPanl;
+    bool openPanel;
 
     public void OpenPlane(UIPanel panel)
     {
-        if (!openPanl)
+        if (!openPanel)
         {
             switch (panel.name)
             {
@@ -1835,9 +1834,9 @@ public class MainInterface : MonoBehaviour
 
     public void ClosePlane()
     {
-        if (!openPanl)
+        if (!openPanel)
         {
-            switch ((interfacePlane[interfacePlane.Count - 1]).name)
+            switch (interfacePlane[interfacePlane.Count - 1].name)
             {
                 case "Panel-Interface":
                     {
@@ -1893,13 +1892,13 @@ public class MainInterface : MonoBehaviour
         obj.SetActive(false);
     }
 
-    public void OpenErrorPlane(string errorDate, string erorTitle)
+    public void OpenErrorPlane(string errorDate, string errorTitle)
     {
         UILabel errorMessLabel = errorPanel.transform.FindChild("Label-Message").GetComponent<UILabel>();
         errorMessLabel.text = errorDate;
 
         UILabel errorTitleLabel = errorPanel.transform.FindChild("Label-Title").GetComponent<UILabel>();
-        errorTitleLabel.text = erorTitle;
+        errorTitleLabel.text = errorTitle;
 
         errorPanel.gameObject.SetActive(true);
     }
@@ -1926,7 +1925,7 @@ public class MainInterface : MonoBehaviour
 
     IEnumerator InterfaceAnim(bool isOpen)
     {
-        openPanl = true;
+        openPanel = true;
 
         float time = 0;
         int len = interfacePlane.Count;
@@ -1951,7 +1950,7 @@ public class MainInterface : MonoBehaviour
             interfacePlane.RemoveAt(len - 1);
         }
 
-        openPanl = false;
+        openPanel = false;
     }
 
     public void OpenSelectHeadPortrait(Transform tran)

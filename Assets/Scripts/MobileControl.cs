@@ -30,10 +30,10 @@ public class MobileControl : MonoBehaviour
 
         look.z = 0;
         //根据鼠标的点击位置frmTransform 计算 toTransform 的转换欧拉角
-        Vector3 anlge = look - transform.position;
+        Vector3 direction = look - transform.position;
 
 
-        Quaternion hRotation = Quaternion.LookRotation(anlge.normalized);
+        Quaternion hRotation = Quaternion.LookRotation(direction.normalized);
         transform.rotation = hRotation;
 
         transform.position = player.transform.position;
@@ -41,10 +41,10 @@ public class MobileControl : MonoBehaviour
         transform.localScale = player.transform.localScale;
 
         //相机的位置
-        var camTransform = player.transform.position;
-        camTransform.z = -10;
+        var camPosition = player.transform.position;
+        camPosition.z = -10;
 
-        cam.transform.position = camTransform;
+        cam.transform.position = camPosition;
 
     }
 }

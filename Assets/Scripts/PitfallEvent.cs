@@ -9,9 +9,7 @@ public class PitfallEvent : NetworkBehaviour
     }
     public override bool OnSerialize(NetworkWriter writer, bool forceAll)
     {
-       
-        bool result = default(bool);
-        return result;
+        return false;
     }
     public override void OnDeserialize(NetworkReader reader, bool initialState)
     {

@@ -166,7 +166,7 @@ public class PlayerMove : NetworkBehaviour
                 }
                 transform.Translate(splitDirection* Time.deltaTime* splitSpeed);
                 Quaternion quaternion = new Quaternion();
-                float value = Mathf.Acos(Vector3.Dot(splitDirection.normalized, new Vector3(1, 0, 0))) * 57.29578f;
+                float value = Mathf.Acos(Vector3.Dot(splitDirection.normalized, new Vector3(1, 0, 0))) * Mathf.Rad2Deg;
                 if (splitDirection.normalized.y > 0)
                 {
                     quaternion.eulerAngles = new Vector3(0, 0, value);
@@ -185,7 +185,7 @@ public class PlayerMove : NetworkBehaviour
                 Vector3 resultantDirection = (JoystickDirection* 9 + directionAverage*1)/10;
                 transform.Translate(resultantDirection * Time.deltaTime * moveSpeed);
                 Quaternion quaternion = new Quaternion();
-                float value = Mathf.Acos(Vector3.Dot(resultantDirection.normalized, new Vector3(1, 0, 0))) * 57.29578f;
+                float value = Mathf.Acos(Vector3.Dot(resultantDirection.normalized, new Vector3(1, 0, 0))) * Mathf.Rad2Deg;
                 if (resultantDirection.normalized.y > 0)
                 {
                     quaternion.eulerAngles = new Vector3(0, 0, value);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
 using System;
 using System.Net.Sockets;
 using ProtoBuf;
@@ -99,9 +98,9 @@ public class SettlementUI : MonoBehaviour
     {
         roomResultScrollView.UpdateScrollbars(true);
 
-        Vector3 vector3 = roomResultScrollView.panel.CalculateConstrainOffset(roomResultScrollView.bounds.min, roomResultScrollView.bounds.min);
+        Vector3 constraint = roomResultScrollView.panel.CalculateConstrainOffset(roomResultScrollView.bounds.min, roomResultScrollView.bounds.min);
 
-        if (vector3.y <= 0)
+        if (constraint.y <= 0)
         {
             clientManage.SendRoomResult(roomResultGrid.transform.childCount);
         }
@@ -270,9 +269,9 @@ public class SettlementUI : MonoBehaviour
     {
         otherPlayerRecordScrollView.UpdateScrollbars(true);
 
-        Vector3 vector3 = otherPlayerRecordScrollView.panel.CalculateConstrainOffset(otherPlayerRecordScrollView.bounds.min, otherPlayerRecordScrollView.bounds.min);
+        Vector3 constraint = otherPlayerRecordScrollView.panel.CalculateConstrainOffset(otherPlayerRecordScrollView.bounds.min, otherPlayerRecordScrollView.bounds.min);
 
-        if (vector3.y <= 0)
+        if (constraint.y <= 0)
         {
             clientManage.SendUserMathch(otherID, otherRecordItem);
         }
@@ -291,11 +290,11 @@ public class SettlementUI : MonoBehaviour
 
         for (int i = 0; i < userMatch.list.Count; i++)
         {
-            GameObject UserMatchGO = NGUITools.AddChild(otherPlayerRecordGrid.gameObject, prefab);
+            GameObject userMatchGO = NGUITools.AddChild(otherPlayerRecordGrid.gameObject, prefab);
 
-            UserMatchGO.name = "Item" + otherRecordItem;
+            userMatchGO.name = "Item" + otherRecordItem;
 
-            UILabel[] labels = UserMatchGO.transform.GetComponentsInChildren<UILabel>();
+            UILabel[] labels = userMatchGO.transform.GetComponentsInChildren<UILabel>();
 
             foreach (UILabel label in labels)
             {
@@ -327,8 +326,8 @@ public class SettlementUI : MonoBehaviour
                 }
             }
 
-            UISprite HeadPortrait = UserMatchGO.transform.FindChild("Sprite-HeadPortrait").GetComponent<UISprite>();
-            HeadPortrait.spriteName = userMatch.list[i].face.ToString();
+            UISprite headPortrait = userMatchGO.transform.FindChild("Sprite-HeadPortrait").GetComponent<UISprite>();
+            headPortrait.spriteName = userMatch.list[i].face.ToString();
 
             otherRecordItem++;
 

@@ -275,8 +275,8 @@ public class ShopManager : MonoBehaviour {
                 label.text = "拥有：" + basicProfile.propsData[item.Value.item].count;
             }
 
-            UILabel label1 = obj.transform.FindChild("Label-Name").GetComponent<UILabel>();
-            label1.text = item.Value.name;
+            UILabel nameLabel = obj.transform.FindChild("Label-Name").GetComponent<UILabel>();
+            nameLabel.text = item.Value.name;
             if (item.Value.item == userProfile.UseProps)
             {
                 spriteObjet.GetComponent<UISprite>().spriteName = "Shop-3";
@@ -331,21 +331,21 @@ public class ShopManager : MonoBehaviour {
             GameObject dimondObjc = obj.transform.FindChild("Sprite-Dimond").gameObject;
             obj.name = item.Key.ToString();
             var lables = obj.transform.GetComponentsInChildren<UILabel>();
-            GameObject objc1 = obj.transform.FindChild("Sprite-State").gameObject;
-            if (objc1 != null)
+            GameObject stateObject = obj.transform.FindChild("Sprite-State").gameObject;
+            if (stateObject != null)
             {
                 if (item.Value.item == userProfile.SkinId)
                 {
-                    objc1.GetComponent<UISprite>().spriteName = "Shop-3";
+                    stateObject.GetComponent<UISprite>().spriteName = "Shop-3";
                 }
                 else if (basicProfile.skinData.ContainsKey(item.Value.item))
                 {
-                    objc1.GetComponent<UISprite>().spriteName = "Shop-2";
+                    stateObject.GetComponent<UISprite>().spriteName = "Shop-2";
 
                 }
                 else
                 {
-                    objc1.GetComponent<UISprite>().spriteName = "----";
+                    stateObject.GetComponent<UISprite>().spriteName = "----";
                 }
             }
 

@@ -488,7 +488,7 @@ public class UserProfile : MonoBehaviour
             _skinId = 0;
             _haveSkin = new List<int>();
             _bgMusicSet = true;
-            _useProps = GlobalData.GetRanmProp();
+            _useProps = GlobalData.GetRandomProp();
             _propCount = 0;
             this.SaveAllData();
             PlayerPrefs.SetString("IsDateInit","True");
@@ -683,14 +683,14 @@ public class UserProfile : MonoBehaviour
     {
         byte[] Results;
 
-        byte[] TDESKey = Encoding.UTF8.GetBytes(Password);
+        byte[] keyArray = Encoding.UTF8.GetBytes(Password);
 
         // Step 4. Convert the input string to a byte[]
         byte[] DataToEncrypt = UTF8Encoding.UTF8.GetBytes(InputText);
 
         // Step 5. Attempt to encrypt the string
         RijndaelManaged rDel = new RijndaelManaged();
-        rDel.Key = TDESKey;
+        rDel.Key = keyArray;
         rDel.Mode = CipherMode.ECB;
         rDel.Padding = PaddingMode.PKCS7;
 

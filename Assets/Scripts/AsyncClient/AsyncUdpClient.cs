@@ -39,8 +39,7 @@ namespace AsyncClient
 
             //server endpoint，IP + 端口  
             IPEndPoint ipEndPoint = new IPEndPoint(IPAddress.Parse(ConfigurationFile.GetConfig("UDPAddress")), 8002);
-            //转型  
-            epServer = (EndPoint)ipEndPoint;
+            epServer = ipEndPoint;
 
         }
 
@@ -78,9 +77,9 @@ namespace AsyncClient
 
             //server反馈回来数据了，开始解析输出  
 
-            int BytesRead = clientSocket.EndReceive(iar);
+            int bytesRead = clientSocket.EndReceive(iar);
 
-            Debug.Log("Server: " + Encoding.UTF8.GetString(receiveData, 0, BytesRead));
+            Debug.Log("Server: " + Encoding.UTF8.GetString(receiveData, 0, bytesRead));
             receiving = false;
 
         }
