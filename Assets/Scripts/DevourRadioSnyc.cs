@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Runtime.InteropServices;
 using UnityEngine.Networking;
 
 
@@ -74,7 +73,6 @@ public class DevourRadioSnyc : NetworkBehaviour {
         {
             return radioMessage;
         }
-        [param: In]
         set
         {
             if (NetworkServer.localClientActive && !base.syncVarHookGuard)

@@ -25,8 +25,8 @@ public class NetworkManagerCustom : NetworkManager
         {
             if (Application.platform == RuntimePlatform.WindowsPlayer)//是windows
             {
-                string s = System.Environment.CommandLine;
-                if (s.Contains("Server"))//有server指令
+                string commandLine = System.Environment.CommandLine;
+                if (commandLine.Contains("Server"))//有server指令
                 {
                     StartupServer();
                     Destroy(GameObject.Find("LoadLevelRoot"));

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Runtime.InteropServices;
 using UnityEngine.Networking;
 
 public class PitfallManager : NetworkBehaviour
@@ -90,9 +89,9 @@ public class PitfallManager : NetworkBehaviour
         collider.enabled = false;
         resurgenceLock = true;
 
-        Transform tr = playerParentTransform.FindChild(name);
-        if (tr == null) return;
-        PlayerEvenManager target = tr.GetComponent<PlayerEvenManager>();
+        Transform playerTransform = playerParentTransform.FindChild(name);
+        if (playerTransform == null) return;
+        PlayerEvenManager target = playerTransform.GetComponent<PlayerEvenManager>();
         if (target == null || !target.isLocalPlayer) return;
 
         target.OnPitfall(transform.position, Vector3.Distance(transform.position, transform.FindChild("LaunchPoint").position));
@@ -126,7 +125,6 @@ public class PitfallManager : NetworkBehaviour
         {
             return size;
         }
-        [param: In]
         set
         {
             SetSyncVar(value, ref size, 1);
@@ -165,9 +163,9 @@ public class PitfallManager : NetworkBehaviour
                 pitfallLocalScale = Mathf.Pow(size, 0.33333334f);
             }
 
-            Vector3 vm = new Vector3(pitfallLocalScale, pitfallLocalScale, pitfallLocalScale);
+            Vector3 scale = new Vector3(pitfallLocalScale, pitfallLocalScale, pitfallLocalScale);
             sizeTime += Time.deltaTime/2;
-            transform.localScale = Vector3.Lerp(transform.localScale, vm / 1.5f, sizeTime);
+            transform.localScale = Vector3.Lerp(transform.localScale, scale / 1.5f, sizeTime);
             if (sizeTime > 1)
             {
                 orSize = size;
@@ -221,8 +219,8 @@ public class PitfallManager : NetworkBehaviour
         {
             if (other.name == "Launch")
             {
-                Vector3 vn = (transform.position - other.transform.position).normalized;
-                transform.position += vn;
+                Vector3 pushDirection = (transform.position - other.transform.position).normalized;
+                transform.position += pushDirection;
                 Destroy(other.gameObject);
                 Networksize = size + 5;
 
@@ -312,21 +310,21 @@ public class PitfallManager : NetworkBehaviour
             writer.WritePackedUInt32((uint)this.size);
             return true;
         }
-        bool flag = false;
+        bool wroteDirtyBits = false;
         if ((base.syncVarDirtyBits & 1u) != 0u)
         {
-            if (!flag)
+            if (!wroteDirtyBits)
             {
                 writer.WritePackedUInt32(base.syncVarDirtyBits);
-                flag = true;
+                wroteDirtyBits = true;
             }
             writer.WritePackedUInt32((uint)this.size);
         }
-        if (!flag)
+        if (!wroteDirtyBits)
         {
             writer.WritePackedUInt32(base.syncVarDirtyBits);
         }
-        return flag;
+        return wroteDirtyBits;
     }
 
     public override void OnDeserialize(NetworkReader reader, bool initialState)
@@ -336,8 +334,8 @@ public class PitfallManager : NetworkBehaviour
             this.size = (int)reader.ReadPackedUInt32();
             return;
         }
-        int num = (int)reader.ReadPackedUInt32();
-        if ((num & 1) != 0)
+        int dirtyBits = (int)reader.ReadPackedUInt32();
+        if ((dirtyBits & 1) != 0)
         {
             this.size = (int)reader.ReadPackedUInt32();
         }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using System.Runtime.InteropServices;
 using UnityEngine.Networking;
 
 public class PlayerChildSnyc : NetworkBehaviour
@@ -178,11 +177,11 @@ public class PlayerChildSnyc : NetworkBehaviour
         {
             if (parentName != String.Empty)
             {
-                var parnet = GameObject.Find(parentName);
-                if (parnet != null)
+                var parent = GameObject.Find(parentName);
+                if (parent != null)
                 {
-                    transform.parent = parnet.transform;
-                    playerSnycData = parnet.GetComponent<PlayerSnycData>();
+                    transform.parent = parent.transform;
+                    playerSnycData = parent.GetComponent<PlayerSnycData>();
 
                     if (playerSnycData != null)
                     {
@@ -190,7 +189,7 @@ public class PlayerChildSnyc : NetworkBehaviour
                         if (playerSnycData.skinSunc > 5000)
                         {
                             SetSkin();
-                            GetComponent<SpriteRenderer>().GetComponent<SpriteRenderer>().enabled = false;
+                            GetComponent<SpriteRenderer>().enabled = false;
                         }
                         else
                         {
@@ -232,10 +231,10 @@ public class PlayerChildSnyc : NetworkBehaviour
                 {
                     playerParentManager = GetComponentInParent<PlayerParentManager>();
                 }
-                short k_ControllerId = GetComponent<NetworkIdentity>().playerControllerId;
-                ClientScene.RemovePlayer(k_ControllerId);
-                playerParentManager.playerControllerId.Add(k_ControllerId);
-                playerParentManager.playerInitData.Remove(k_ControllerId);
+                short controllerId = GetComponent<NetworkIdentity>().playerControllerId;
+                ClientScene.RemovePlayer(controllerId);
+                playerParentManager.playerControllerId.Add(controllerId);
+                playerParentManager.playerInitData.Remove(controllerId);
             }
             if (!lockSprite)
             {
@@ -264,16 +263,16 @@ public class PlayerChildSnyc : NetworkBehaviour
                 dieSize = Mathf.Pow(orSize, 0.33333334f) / 15;
             }
             //控制大小
-            float sizeInt = 0;
+            float sizeScale = 0;
             if (size < 5)
             {
-                sizeInt = 0;
+                sizeScale = 0;
             }
             else
             {
-                sizeInt = Mathf.Pow(size, 0.33333334f);
+                sizeScale = Mathf.Pow(size, 0.33333334f);
             }
-            Vector3 sizeV3 = new Vector3(sizeInt, sizeInt, sizeInt);
+            Vector3 sizeV3 = new Vector3(sizeScale, sizeScale, sizeScale);
 
             sizeTime = sizeTime + Time.deltaTime / 2;
             transform.localScale = Vector3.Lerp(transform.localScale, sizeV3 / 15, sizeTime);
@@ -308,7 +307,7 @@ public class PlayerChildSnyc : NetworkBehaviour
     {
         if (UnityEngine.Application.loadedLevelName == "MainGame2D" && isLocalPlayer == false)
             {
-                GameObject deadEffects = ((GameObject)Resources.Load("Prop/die"));
+                GameObject deadEffects = (GameObject)Resources.Load("Prop/die");
                 deadEffects.transform.localScale = new Vector3(dieSize, dieSize, dieSize);
                 Instantiate(deadEffects, transform.position, Quaternion.identity);
             }
@@ -452,7 +451,6 @@ public class PlayerChildSnyc : NetworkBehaviour
         {
             return size;
         }
-        [param: In]
         set
         {
             base.SetSyncVar<int>(value, ref size, 4u);
@@ -465,7 +463,6 @@ public class PlayerChildSnyc : NetworkBehaviour
         {
             return parentName;
         }
-        [param: In]
         set
         {
             base.SetSyncVar<string>(value, ref parentName, 2u);

@@ -107,17 +107,17 @@ public class PlayerColliderManager : NetworkBehaviour {
                             }
 
                             if (playerSnycData.isTeam) {
-                                PlayerSnycData othrePlayerSnycData = other.GetComponentInParent<PlayerSnycData>();
-                                if (othrePlayerSnycData == null){
-                                    Debug.Log("othrePlayerSnycData == null");
+                                PlayerSnycData otherPlayerSnycData = other.GetComponentInParent<PlayerSnycData>();
+                                if (otherPlayerSnycData == null){
+                                    Debug.Log("otherPlayerSnycData == null");
                                     return;
                                 }
-                                if (playerSnycData.teamIdGuid == othrePlayerSnycData.teamIdGuid) {
+                                if (playerSnycData.teamIdGuid == otherPlayerSnycData.teamIdGuid) {
                                     // 如果是队友，而且队友没有子集。返回
-                                    if (othrePlayerSnycData.gameObject.transform.childCount == 1) {
+                                    if (otherPlayerSnycData.gameObject.transform.childCount == 1) {
                                         return;
                                     }
-                                    PlayerChildSnyc[] childChildSnycs = othrePlayerSnycData.gameObject.GetComponentsInChildren<PlayerChildSnyc>();
+                                    PlayerChildSnyc[] childChildSnycs = otherPlayerSnycData.gameObject.GetComponentsInChildren<PlayerChildSnyc>();
                                     if (childChildSnycs.Length == 1) {
                                         return;
                                     }
@@ -139,9 +139,9 @@ public class PlayerColliderManager : NetworkBehaviour {
                                     }
                                     if (devourRadioSnyc != null)
                                     {
-                                        int num = otherPlayerChildSnyc.transform.parent.childCount > 1 ? 2 : 1;
-                                        devourRadioSnyc.NetworkradioMessage = GlobalData.GetDevourRadio(playerChildSnyc.playerSnycData.nickName, otherPlayerChildSnyc.playerSnycData.nickName, num);
-                                        if (num == 1)
+                                        int radioType = otherPlayerChildSnyc.transform.parent.childCount > 1 ? 2 : 1;
+                                        devourRadioSnyc.NetworkradioMessage = GlobalData.GetDevourRadio(playerChildSnyc.playerSnycData.nickName, otherPlayerChildSnyc.playerSnycData.nickName, radioType);
+                                        if (radioType == 1)
                                         {
                                             otherPlayerChildSnyc.playerSnycData.NetworkeatName = playerChildSnyc.playerSnycData.nickName;
                                         }
@@ -165,9 +165,9 @@ public class PlayerColliderManager : NetworkBehaviour {
                                     }
                                     if (devourRadioSnyc != null)
                                     {
-                                        int num = otherPlayerChildSnyc.transform.parent.childCount > 1 ? 2 : 1;
-                                        devourRadioSnyc.NetworkradioMessage = GlobalData.GetDevourRadio(playerChildSnyc.playerSnycData.nickName, otherPlayerChildSnyc.playerSnycData.nickName, num);
-                                        if (num == 1)
+                                        int radioType = otherPlayerChildSnyc.transform.parent.childCount > 1 ? 2 : 1;
+                                        devourRadioSnyc.NetworkradioMessage = GlobalData.GetDevourRadio(playerChildSnyc.playerSnycData.nickName, otherPlayerChildSnyc.playerSnycData.nickName, radioType);
+                                        if (radioType == 1)
                                         {
                                             otherPlayerChildSnyc.playerSnycData.NetworkeatName = playerChildSnyc.playerSnycData.nickName;
                                         }

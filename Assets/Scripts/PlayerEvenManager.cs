@@ -81,13 +81,13 @@ public class PlayerEvenManager : NetworkBehaviour {
         basicProfile = BasicProfile.Instance();
         userProfile = UserProfile.Instance();
 
-        UIButton splitButton = GameObject.Find("Button-Launch").GetComponent<UIButton>();
-        UIEventListener.Get(splitButton.gameObject).onClick += delegate (GameObject gameObject) {
+        UIButton launchButton = GameObject.Find("Button-Launch").GetComponent<UIButton>();
+        UIEventListener.Get(launchButton.gameObject).onClick += delegate (GameObject gameObject) {
             OnLaunchButton();
         };
 
-        UIButton launchButton = GameObject.Find("Button-Split").GetComponent<UIButton>();
-        UIEventListener.Get(launchButton.gameObject).onClick += delegate (GameObject gameObject) {
+        UIButton splitButton = GameObject.Find("Button-Split").GetComponent<UIButton>();
+        UIEventListener.Get(splitButton.gameObject).onClick += delegate (GameObject gameObject) {
             OnSplitButton();
         };
 
@@ -129,17 +129,17 @@ public class PlayerEvenManager : NetworkBehaviour {
 
 
     public void OnPitfall(Vector3 pos, float dis) {
-        int num = (int)Mathf.Pow(playerChildSnyc.size, 1f / 3f);
-        num = num < playerParent.playerControllerId.Count ? num : playerParent.playerControllerId.Count;
-        num = num < 20 ? num : 20;
-        if (num < 2) return;
-        if (5 * num <= playerChildSnyc.size) {
-            float len = Mathf.PI * 2 / num;
-            for (int i = 0; i < num; i++) {
+        int splitCount = (int)Mathf.Pow(playerChildSnyc.size, 1f / 3f);
+        splitCount = splitCount < playerParent.playerControllerId.Count ? splitCount : playerParent.playerControllerId.Count;
+        splitCount = splitCount < 20 ? splitCount : 20;
+        if (splitCount < 2) return;
+        if (5 * splitCount <= playerChildSnyc.size) {
+            float len = Mathf.PI * 2 / splitCount;
+            for (int i = 0; i < splitCount; i++) {
                 PlayerParentManager.PlayerInitData playerInitData = new PlayerParentManager.PlayerInitData();
 
                 playerInitData.isSplit = true;
-                playerInitData.size = playerChildSnyc.size / num;
+                playerInitData.size = playerChildSnyc.size / splitCount;
                 playerInitData.splitDirection = new Vector3(Mathf.Sin(i * len), Mathf.Cos(i * len), 0);
                 playerInitData.splitSpeed = 10f;
                 // 得到子玩家的初始坐标
@@ -159,9 +159,9 @@ public class PlayerEvenManager : NetworkBehaviour {
     void OnLaunchButton() {
         if (playerChildSnyc.size > 60) {
             Vector3 movePos = (playerParent.centerPoint - transform.position).normalized;
-            Vector3 launchPoint1 = transform.position + Vector3.Distance(launchPoint.position, transform.position) * JoystickManager.direction;
-            Vector3 launchTargetPoint = launchPoint1 + (JoystickManager.direction * 8f + movePos * 2f) * 2;
-            CallCmdLaunchToServer(launchPoint1, launchTargetPoint, transform.name);
+            Vector3 launchStartPoint = transform.position + Vector3.Distance(launchPoint.position, transform.position) * JoystickManager.direction;
+            Vector3 launchTargetPoint = launchStartPoint + (JoystickManager.direction * 8f + movePos * 2f) * 2;
+            CallCmdLaunchToServer(launchStartPoint, launchTargetPoint, transform.name);
             playerChildSnyc.CallCmdSetSize(playerChildSnyc.size - 5);
 
 
@@ -176,13 +176,13 @@ public class PlayerEvenManager : NetworkBehaviour {
 
 
     [Command]
-    void CmdLaunchToServer(Vector2 pos, Vector2 dis, string name) {
+    void CmdLaunchToServer(Vector2 pos, Vector2 targetPoint, string name) {
         GameObject gameObjectClone = Instantiate(NetworkManager.singleton.spawnPrefabs[0], pos, Quaternion.identity) as GameObject;
         gameObjectClone.transform.name = "Launch";
          
         PlayerLaunchSync playerLaunchSync = gameObjectClone.GetComponent<PlayerLaunchSync>();
         playerLaunchSync.parentName = name;
-        playerLaunchSync.targetPoint = VectorToInt(dis);
+        playerLaunchSync.targetPoint = VectorToInt(targetPoint);
         NetworkServer.Spawn(gameObjectClone);
     }
 
@@ -220,7 +220,7 @@ public class PlayerEvenManager : NetworkBehaviour {
         NetworkCRC.RegisterBehaviour("PlayerEvenManager", 0);
     }
 
-    public void CallCmdLaunchToServer(Vector2 pos, Vector2 dis, string name)
+    public void CallCmdLaunchToServer(Vector2 pos, Vector2 targetPoint, string name)
     {
         if (!NetworkClient.active)
         {
@@ -229,7 +229,7 @@ public class PlayerEvenManager : NetworkBehaviour {
         }
         if (base.isServer)
         {
-            this.CmdLaunchToServer(pos, dis, name);
+            this.CmdLaunchToServer(pos, targetPoint, name);
             return;
         }
         NetworkWriter networkWriter = new NetworkWriter();
@@ -238,7 +238,7 @@ public class PlayerEvenManager : NetworkBehaviour {
         networkWriter.WritePackedUInt32((uint)kCmdCmdLaunchToServer);
         networkWriter.Write(base.GetComponent<NetworkIdentity>().netId);
         networkWriter.Write(pos);
-        networkWriter.Write(dis);
+        networkWriter.Write(targetPoint);
         networkWriter.Write(name);
         base.SendCommandInternal(networkWriter, 0, "CmdLaunchToServer");
     }

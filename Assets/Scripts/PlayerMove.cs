@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Networking;
-using System.Runtime.InteropServices;
 
 /// <summary>
 /// 玩家同步
@@ -87,7 +86,7 @@ public class PlayerMove : NetworkBehaviour
     /// <summary>
     /// 声音锁
     /// </summary>
-    private bool soundLcok=false;
+    private bool soundLock=false;
     /// <summary>
     /// 增加的移速
     /// </summary>
@@ -237,9 +236,9 @@ public class PlayerMove : NetworkBehaviour
                 {
                     propObjcet.SetActive(false);
                 }
-                if (!soundLcok)
+                if (!soundLock)
                 {
-                    soundLcok = true;
+                    soundLock = true;
                     if (sounds == null)
                     {
                         sounds = propObjcet.transform.FindChild("Prop-" + playerSnycData.propID + "(Clone)");
@@ -257,9 +256,9 @@ public class PlayerMove : NetworkBehaviour
             else
             {
                 propObjcet.SetActive(true);
-                if (soundLcok)
+                if (soundLock)
                 {
-                    soundLcok = false;
+                    soundLock = false;
                     if (sounds == null)
                     {
                         sounds = propObjcet.transform.FindChild("Prop-" + playerSnycData.propID + "(Clone)");
@@ -352,10 +351,8 @@ public class PlayerMove : NetworkBehaviour
         {
             return syncPos;
         }
-        [param: In]
         set
         {
-            int num = value;
             uint dirtyBit = 1;
             if (NetworkServer.localClientActive && !base.syncVarHookGuard)
             {
@@ -363,7 +360,7 @@ public class PlayerMove : NetworkBehaviour
                 this.SyncPositionValues(value);
                 base.syncVarHookGuard = false;
             }
-            base.SetSyncVar<int>(num, ref syncPos, dirtyBit);
+            base.SetSyncVar<int>(value, ref syncPos, dirtyBit);
         }
     }
 
@@ -450,21 +447,21 @@ public class PlayerMove : NetworkBehaviour
             writer.WritePackedUInt32((uint)syncPos);
             return true;
         }
-        bool flag = false;
+        bool wroteDirtyBits = false;
         if ((base.syncVarDirtyBits & 1u) != 0u)
         {
-            if (!flag)
+            if (!wroteDirtyBits)
             {
                 writer.WritePackedUInt32(base.syncVarDirtyBits);
-                flag = true;
+                wroteDirtyBits = true;
             }
             writer.WritePackedUInt32((uint)syncPos);
         }
-        if (!flag)
+        if (!wroteDirtyBits)
         {
             writer.WritePackedUInt32(base.syncVarDirtyBits);
         }
-        return flag;
+        return wroteDirtyBits;
     }
 
     public override void OnDeserialize(NetworkReader reader, bool initialState)
@@ -474,8 +471,8 @@ public class PlayerMove : NetworkBehaviour
             syncPos = (int)reader.ReadPackedUInt32();
             return;
         }
-        int num = (int)reader.ReadPackedUInt32();
-        if ((num & 1) != 0)
+        int dirtyBits = (int)reader.ReadPackedUInt32();
+        if ((dirtyBits & 1) != 0)
         {
             this.SyncPositionValues((int)reader.ReadPackedUInt32());
         }

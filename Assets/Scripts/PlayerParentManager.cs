@@ -230,9 +230,9 @@ public class PlayerParentManager : NetworkBehaviour
         {
             gameStart = true;
             centerPoint = Vector3.zero;
-            foreach (Transform pane in transform)
+            foreach (Transform child in transform)
             {
-                centerPoint += pane.position;                
+                centerPoint += child.position;                
             }
             centerPoint = centerPoint / transform.childCount;
             if (Vector3.Distance(orCenterPoint,centerPoint)>0.01f)
@@ -243,20 +243,20 @@ public class PlayerParentManager : NetworkBehaviour
             if (transform.childCount > 1)
             {
                 float cameraX = 0, cameraY = 0;
-                foreach (Transform pane in transform)
+                foreach (Transform child in transform)
                 {
-                    float valueX = Mathf.Abs(centerPoint.x - pane.position.x);
+                    float valueX = Mathf.Abs(centerPoint.x - child.position.x);
                     cameraX = cameraX > valueX ? cameraX : valueX;
-                    float valueY = Mathf.Abs(centerPoint.y - pane.position.y);
+                    float valueY = Mathf.Abs(centerPoint.y - child.position.y);
                     cameraY = cameraY > valueY ? cameraY : valueY;
                 }
                 camera.orthographicSize = cameraX * 9.0f / 16.0f > cameraY ? cameraX * 9.0f / 16.0f + 10 + addOrthographicSize : cameraY + 10 + addOrthographicSize;
             }
             else
             {
-                Transform t = transform.GetChild(0);
-                Transform t2 = t.FindChild("LaunchPoint");
-                float distance = Vector3.Distance(t.position, t2.position);
+                Transform ball = transform.GetChild(0);
+                Transform launchPoint = ball.FindChild("LaunchPoint");
+                float distance = Vector3.Distance(ball.position, launchPoint.position);
                 camera.orthographicSize = Mathf.Lerp(camera.orthographicSize, distance + 7+ addOrthographicSize, Time.deltaTime * 3);
             }
             sizeLable.text = "体重:[ffff00]" + GlobalData.GetWeight(playerSnycData.size);
@@ -276,22 +276,22 @@ public class PlayerParentManager : NetworkBehaviour
             devourRadioSnyc.NetworkradioMessage = GlobalData.GetDevourRadio(topName, string.Empty, 3);
         }
 
-        int i2 = 0;
-        foreach (Transform pee in rankingList)
+        int rank = 0;
+        foreach (Transform rankItem in rankingList)
         {
-            if (pee.name == "Sprite-BG") continue;
-            if (pee.name == "Watching") continue;
-            UILabel nickname = pee.FindChild("Nickname").GetComponent<UILabel>();
-            if (i2 < sizeName.Count)
+            if (rankItem.name == "Sprite-BG") continue;
+            if (rankItem.name == "Watching") continue;
+            UILabel nickname = rankItem.FindChild("Nickname").GetComponent<UILabel>();
+            if (rank < sizeName.Count)
             {
                 nickname.enabled = true;
-                nickname.text = sizeName[i2];
+                nickname.text = sizeName[rank];
             }
             else
             {
                 nickname.enabled = false;
             }
-            ++i2;
+            ++rank;
         }
         maxSize = maxSize > playerSnycData.size ? maxSize : playerSnycData.size;
         finalSize = playerSnycData.size == 0 ? finalSize : playerSnycData.size;
@@ -370,8 +370,7 @@ public class PlayerParentManager : NetworkBehaviour
 
     public override bool OnSerialize(NetworkWriter writer, bool forceAll)
     {
-        bool retVal = false;
-        return retVal;
+        return false;
     }
 
     public override void OnDeserialize(NetworkReader reader, bool initialState)

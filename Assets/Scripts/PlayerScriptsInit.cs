@@ -48,8 +48,7 @@ public class PlayerScriptsInit : NetworkBehaviour
 
     public override bool OnSerialize(NetworkWriter writer, bool forceAll)
     {
-        bool retVal = false;
-        return retVal;
+        return false;
     }
 
     public override void OnDeserialize(NetworkReader reader, bool initialState)

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using System.Runtime.InteropServices;
 using UnityEngine.Networking;
 
 public class PlayerSnycData : NetworkBehaviour
@@ -51,8 +50,8 @@ public class PlayerSnycData : NetworkBehaviour
     }
     void Update()
     {
-        PlayerChildSnyc[] ps = gameObject.GetComponentsInChildren<PlayerChildSnyc>();
-        if (ps.Length != 0)
+        PlayerChildSnyc[] playerChildSnycs = gameObject.GetComponentsInChildren<PlayerChildSnyc>();
+        if (playerChildSnycs.Length != 0)
         {
             playTime += Time.deltaTime;
             surviveTime += Time.deltaTime;
@@ -61,7 +60,7 @@ public class PlayerSnycData : NetworkBehaviour
             surviveTime = 0;
         }
         maxSurviveTime = maxSurviveTime > surviveTime ? maxSurviveTime : surviveTime;
-        size = ps.Select(c => c.size).Sum();
+        size = playerChildSnycs.Select(c => c.size).Sum();
         lastSize = size== 0 ? lastSize : size;
 
         if (transform.name == "PlayerParent")
@@ -113,7 +112,6 @@ public class PlayerSnycData : NetworkBehaviour
         {
             return devourNumber;
         }
-        [param: In]
         set
         {
             base.SetSyncVar<int>(value, ref devourNumber, 128u);
@@ -126,7 +124,6 @@ public class PlayerSnycData : NetworkBehaviour
         {
             return eatName;
         }
-        [param: In]
         set
         {
             base.SetSyncVar<string>(value, ref eatName, 512u);

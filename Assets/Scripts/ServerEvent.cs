@@ -34,8 +34,8 @@ public class ServerEvent : NetworkBehaviour
             if (!isGameEnd && gameTime < 0)
             {
                 isGameEnd = true;
-                PlayerSnycData[] pl = otherPlayerParent.GetComponentsInChildren<PlayerSnycData>();
-                startRoom.SendRoomLibBalance(pl);
+                PlayerSnycData[] players = otherPlayerParent.GetComponentsInChildren<PlayerSnycData>();
+                startRoom.SendRoomLibBalance(players);
 
             }
             if (gameTime < -4)
