@@ -791,7 +791,7 @@ public class MainInterface : MonoBehaviour
                         break;
                     case "Label-NickName":
                         {
-                            lable.text = topList.list[i].nick;
+                            lable.text = topList.list[i].nick.ToString();
                         }
                         break;
                     case "Label-LatelyAdd":

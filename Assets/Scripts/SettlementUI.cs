@@ -197,7 +197,7 @@ public class SettlementUI : MonoBehaviour
                         label.text = roomResult.list[i].diamond.ToString();
                         break;
                     case "Label-Region":
-                        label.text = roomResult.list[i].location;
+                        label.text = roomResult.list[i].location.ToString();
                         break;
                     case "Label-Weight":
                         label.text = GlobalData.GetWeight(roomResult.list[i].maxSize);
