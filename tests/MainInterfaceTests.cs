@@ -77,16 +77,16 @@ public class MainInterfaceTests
         }
         Func<string> page = () => Game.Label("MainInterface/Panel-Relation/Label-Page").text;
         main.SelectRelation(Scenes.Find("MainInterface/Panel-Relation/Button-Friend").transform);
-        Assert.True(Game.Run(5, () => page() == "1/1"));
+        Assert.True(Game.Run(5, () => page() == "1/2"));
         main.PageTurning(Scenes.Find("MainInterface/Panel-Relation/Button-Down").transform);
-        Assert.True(Game.Run(5, () => page() == "2/1"));
+        Assert.True(Game.Run(5, () => page() == "2/2"));
         Assert.Equal(others[6], Game.Label("MainInterface/Panel-Relation/FriendContent/Item0/Label-Account").text);
         Assert.Equal("", Game.Label("MainInterface/Panel-Relation/FriendContent/Item1/Label-Account").text);
         main.PageTurning(Scenes.Find("MainInterface/Panel-Relation/Button-UP").transform);
-        Assert.True(Game.Run(5, () => page() == "1/1"));
+        Assert.True(Game.Run(5, () => page() == "1/2"));
         main.PageTurning(Scenes.Find("MainInterface/Panel-Relation/Button-UP").transform);
         Game.Run(0.5f);
-        Assert.Equal("1/1", page());
+        Assert.Equal("1/2", page());
 
         main.SelectRelation(Scenes.Find("MainInterface/Panel-Relation/Button-Fans").transform);
         Assert.True(Game.Run(5, () => Game.Message() == "没有关系列表"));

@@ -30,7 +30,7 @@ public class GlobalData : MonoBehaviour
     public static int GetRandomProp()
     {
         int[] prop = {4000,4001,4004};
-        return prop[(int)(UnityEngine.Random.value * 3)];
+        return prop[UnityEngine.Random.Range(0, prop.Length)];
     }
 
     /// <summary>
@@ -126,7 +126,7 @@ public class GlobalData : MonoBehaviour
     /// <param name="type">吞噬类型   1 表示吞噬球体      2表示吞噬分身      3表示游戏结束</param>
     public static string GetDevourRadio(string name,string otherName,int type)
     {
-        int radioType = (int)(UnityEngine.Random.value * 4);
+        int radioType = UnityEngine.Random.Range(0, 5);
 
         string radioStr = string.Empty;
 
@@ -229,7 +229,7 @@ public class GlobalData : MonoBehaviour
     /// </summary>
     public static int GetRandomInt(int item)
     {
-       return (int)(UnityEngine.Random.value * item);
+       return UnityEngine.Random.Range(0, item);
     }
 
     /// <summary>

@@ -10,6 +10,10 @@ public class GuideManager : MonoBehaviour {
     {
         JoystickDirection = JoystickManager.direction;
         transform.Translate(JoystickDirection * Time.deltaTime * 2);
+        if (JoystickDirection == Vector3.zero)
+        {
+            return;
+        }
 
         Quaternion rotation = new Quaternion();
         float angle = Mathf.Acos(Vector3.Dot(JoystickDirection.normalized, new Vector3(1, 0, 0))) * Mathf.Rad2Deg;

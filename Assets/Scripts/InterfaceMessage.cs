@@ -58,7 +58,8 @@ public class InterfaceMessage : MonoBehaviour {
     {
         messageLable.text = message;
         messageObject.SetActive(true);
-        StartCoroutine(OpenMessageIe());
+        StopCoroutine("OpenMessageIe");
+        StartCoroutine("OpenMessageIe");
 
     }
 

@@ -225,6 +225,7 @@ public class MainInterface : MonoBehaviour
         invitationScrollView.onDragFinished -= OnInvitationListTurnPage;
 
         clientManage.EventOpenTeamRequest -= OpenTeamRequest;
+        clientManage.EventSetTeamBcinvitet -= SetTeamBcinvitet;
         clientManage.EventSetWaitingPlayGame -= SetWaitingPlayGame;
         clientManage.EventSetTeamBcnick -= SetTeamBcnick;
         clientManage.EventQuitTeam -= SetQuitTeam;
@@ -1225,7 +1226,7 @@ public class MainInterface : MonoBehaviour
             page--;
         }
 
-        int pageMax = socialList.count / 6 == 0 ? 1 : socialList.count / 6;
+        int pageMax = (socialList.count + 5) / 6 == 0 ? 1 : (socialList.count + 5) / 6;
 
         pageLabel.text = page + "/" + pageMax;
     }
@@ -1563,7 +1564,13 @@ public class MainInterface : MonoBehaviour
                         break;
                     case "Input-Age":
                         {
-                            bind.age = byte.Parse(inputLabel.value);
+                            byte age;
+                            if (!byte.TryParse(inputLabel.value, out age))
+                            {
+                                iterfaceMesssage.OpenMessageWindow("用户年龄只能是0到255的数字");
+                                return;
+                            }
+                            bind.age = age;
                         }
                         break;
                     case "Input-UserName":
@@ -1576,7 +1583,7 @@ public class MainInterface : MonoBehaviour
 
                             for (int i = 0; i < inputLabel.value.Length; i++)
                             {
-                                if (inputLabel.value[i] > 127)
+                                if (inputLabel.value[i] > 127 || !char.IsLetterOrDigit(inputLabel.value[i]))
                                 {
                                     iterfaceMesssage.OpenMessageWindow("用户名称只能数字和字母");
                                     return;
@@ -1640,7 +1647,13 @@ public class MainInterface : MonoBehaviour
                     break;
                 case "Input-Age":
                     {
-                        userEdit.age = byte.Parse(inputLabel.value);
+                        byte age;
+                        if (!byte.TryParse(inputLabel.value, out age))
+                        {
+                            iterfaceMesssage.OpenMessageWindow("用户年龄只能是0到255的数字");
+                            return;
+                        }
+                        userEdit.age = age;
                     }
                     break;
             }

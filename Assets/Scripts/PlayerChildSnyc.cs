@@ -307,9 +307,8 @@ public class PlayerChildSnyc : NetworkBehaviour
     {
         if (UnityEngine.Application.loadedLevelName == "MainGame2D" && isLocalPlayer == false)
             {
-                GameObject deadEffects = (GameObject)Resources.Load("Prop/die");
+                GameObject deadEffects = (GameObject)Instantiate(Resources.Load("Prop/die"), transform.position, Quaternion.identity);
                 deadEffects.transform.localScale = new Vector3(dieSize, dieSize, dieSize);
-                Instantiate(deadEffects, transform.position, Quaternion.identity);
             }
     }
 

@@ -370,7 +370,7 @@ public class ShopManager : MonoBehaviour {
             var skinItem = (GameObject)Resources.Load(@"Skin/" + item.Value.item);
             if (skinItem == null)
             {
-                return;
+                continue;
             }
             var skinItemObjc = NGUITools.AddChild(obj, skinItem);
             skinItemObjc.transform.localPosition = new Vector3(0, 170, 0);

@@ -120,6 +120,8 @@ namespace UnityEngine
         private static readonly System.Random random = new System.Random();
         /// <summary>A number in [0, 1].</summary>
         public static float value { get { lock (random) return (float)random.NextDouble(); } }
+        /// <summary>An integer in [min, max), or min when max is not above it.</summary>
+        public static int Range(int min, int max) { lock (random) return max > min ? random.Next(min, max) : min; }
     }
 
     public struct Bounds
